@@ -93,7 +93,7 @@ public class CursorManager : SingletonMultiScene<CursorManager>
     {
         
         // With a real mouse the drawn cursor only follows the hardware position.
-        if (InputsManager.CurrentScheme == EControlScheme.KeyboardMouse)
+        if (InputsManager.CurrentScheme == EControlScheme.Mouse)
         {
             AnchorCursor(Input.mousePosition);
         }
@@ -149,7 +149,7 @@ public class CursorManager : SingletonMultiScene<CursorManager>
 
     void OnControllerChanged()
     {
-        if (InputsManager.CurrentScheme == EControlScheme.KeyboardMouse)
+        if (InputsManager.CurrentScheme == EControlScheme.Mouse)
         {
             SetCursorObjectActive(true);
 

@@ -19,7 +19,7 @@ public class CustomizationOptionButton : MonoBehaviour
 
     // Colored options use the color's sprites and show no number; regular ones show a 1-based
     // index.
-    if (color != ECustomizationColor.Regular)
+    if (color != ECustomizationColor.None)
     {
       CustomizationButtonColor colorData = UIParameters.GetCustomizationButtonColor(color);
       _imageMain.sprite = colorData.SpriteMain;

@@ -31,7 +31,7 @@ public class GamepadButtonController : MonoBehaviour
 
         // Only buttons with a shortcut listen for it; OnDisable uses the same check so subscribe
         // and unsubscribe match.
-        if (_shortcut != EUIShortcut.Undefined)
+        if (_shortcut != EUIShortcut.None)
             InputsManager.ShortcutTriggeredEvent += OnShortcutTriggered;
 
         InputsManager.ControllerChangedEvent += OnControllerChanged;
@@ -39,7 +39,7 @@ public class GamepadButtonController : MonoBehaviour
 
     private void OnDisable()
     {
-        if (_shortcut != EUIShortcut.Undefined)
+        if (_shortcut != EUIShortcut.None)
             InputsManager.ShortcutTriggeredEvent -= OnShortcutTriggered;
         
         InputsManager.ControllerChangedEvent -= OnControllerChanged;
@@ -55,7 +55,7 @@ public class GamepadButtonController : MonoBehaviour
         if (Singleton<InputsManager>.HasInstance)
             _controlIndicator.SetActive(
                 InputsManager.CurrentScheme == EControlScheme.Gamepad
-                && (_shortcut != EUIShortcut.Undefined || forceActive)
+                && (_shortcut != EUIShortcut.None || forceActive)
             );
     }
 

@@ -165,7 +165,7 @@ public class HUDManager : Singleton<HUDManager>
         // menus again and any other speed hides them.
         if (GameManager.GameState == EGameState.Daytime)
         {
-            HUDManager.HideTopRightMenus(speedName != EdaytimeSpeedName.Pause);
+            HUDManager.HideTopRightMenus(speedName != EdaytimeSpeedName.Paused);
         }
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class InteractionPoint : MonoBehaviour
 {
     [SerializeField] float _duration = 1f;
-    [SerializeField] EVillagerInteractionAnimTrigger _animTrigger = EVillagerInteractionAnimTrigger.Default;
+    [SerializeField] EVillagerInteractionAnimTrigger _animTrigger = EVillagerInteractionAnimTrigger.Extra;
     [Tooltip("1 for left, -1 for right")]
     [SerializeField] int _forcedDirection = 0;
     [SerializeField] bool _forceExactPosition = false;

@@ -1,0 +1,26 @@
+// The end scene: the closing dialogue, then the credits with rising light bugs, and the way back to the menu.
+using System.Linq;
+using UnityEngine;
+using static Kit;
+
+static class SceneEnd
+{
+    public static void Build()
+    {
+        Basics();
+        Add<EndMenuMusicManager>(Go("EndMusic"));
+        var canvas = Go("Canvas");
+        canvas.AddComponent<Canvas>();
+        Dialogue(canvas);
+
+        var lightbug = Prefab("Lightbug");
+        var rect = Rect(lightbug);
+        Set(Add<EndMenuLightbug>(lightbug), "_rectTransform", rect);
+
+        var end = Add<EndMenuManager>(canvas, "EndMenu");
+        Anim(end.gameObject);
+        Set(end, "_lightbugsPrefabs", new[] { lightbug }, "_dialogue", new[] { ETanukiEmotion.Waving, ETanukiEmotion.Excited, ETanukiEmotion.Neutral, ETanukiEmotion.Waving }
+            .Select((e, i) => new DialogueInfo { Emotion = e, LocalizationKey = "END_DIALOGUE_" + (i + 1) }).ToArray());
+        Btn(end.gameObject, "EndBackButton", end.OnBackButtonClicked).Pad(EUIShortcut.Cancel);
+    }
+}
