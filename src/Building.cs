@@ -21,7 +21,7 @@ public class Building : MonoBehaviour
     [SerializeField] private Button _demolishSign = null;
 
     [Header("Daytime")]
-    [SerializeField] private HiddenObjectSpot[] _hiddenObjectSpots = null;
+    [SerializeField] private HiddenObjectSpot[] _hiddenObjectSpots = new HiddenObjectSpot[0];
 
     private readonly Dictionary<EClientType, int> _people = new();
     private int _beauty;

@@ -198,7 +198,7 @@ public class DailyEventsManager : Singleton<DailyEventsManager>
         if (_currentEvent == null)
             return 0;
 
-        if (_currentEvent.Type == EDailyEventType.ProfitShiftForClientTypeValue)
+        if (_currentEvent.Type == EDailyEventType.ProfitShiftForClientTypeValue && _currentEvent.ClientTypeParameter == clientType)
             return _currentEvent.IntParameter;
 
         return 0;

@@ -42,23 +42,14 @@ public static class PlayerPrefsController
 
 
     #region Setters
-    public static void SetFullScreen(bool value) => SetInt(KEY_FULLSCREEN, value ? 1 : 0);
-    public static void SetHasSetResolution(bool value) => SetInt(KEY_HAS_SET_RESOLUTION, value ? 1 : 0);
-    public static void SetResolutionIndex(int index) => SetInt(KEY_RESOLUTION_INDEX, index);
-    public static void SetHasSetLanguage(bool value) => SetInt(KEY_HAS_SET_LANGUAGE, value ? 1 : 0);
-    public static void SetLanguageIndex(int index) => SetInt(KEY_LANGUAGE_INDEX, index);
-    public static void SetMusicVolume(int level) => SetInt(KEY_MUSIC_VOLUME, level);
-    public static void SetSoundsVolume(int level) => SetInt(KEY_SOUNDS_VOLUME, level);
-    public static void SetCursorSpeed(int level) => SetInt(KEY_CURSOR_SPEED, level);
-
-    /// <summary>
-    /// Written to disk at once, so a preference survives a run that ends without a clean quit.
-    /// </summary>
-    private static void SetInt(string key, int value)
-    {
-        PlayerPrefs.SetInt(key, value);
-        PlayerPrefs.Save();
-    }
+    public static void SetFullScreen(bool value) => PlayerPrefs.SetInt(KEY_FULLSCREEN, value ? 1 : 0);
+    public static void SetHasSetResolution(bool value) => PlayerPrefs.SetInt(KEY_HAS_SET_RESOLUTION, value ? 1 : 0);
+    public static void SetResolutionIndex(int index) => PlayerPrefs.SetInt(KEY_RESOLUTION_INDEX, index);
+    public static void SetHasSetLanguage(bool value) => PlayerPrefs.SetInt(KEY_HAS_SET_LANGUAGE, value ? 1 : 0);
+    public static void SetLanguageIndex(int index) => PlayerPrefs.SetInt(KEY_LANGUAGE_INDEX, index);
+    public static void SetMusicVolume(int level) => PlayerPrefs.SetInt(KEY_MUSIC_VOLUME, level);
+    public static void SetSoundsVolume(int level) => PlayerPrefs.SetInt(KEY_SOUNDS_VOLUME, level);
+    public static void SetCursorSpeed(int level) => PlayerPrefs.SetInt(KEY_CURSOR_SPEED, level);
     #endregion
 
 
@@ -66,10 +57,6 @@ public static class PlayerPrefsController
     /// <summary>
     /// Deletes every preference, so each reads its default again.
     /// </summary>
-    public static void ResetAllPlayerPrefs()
-    {
-        PlayerPrefs.DeleteAll();
-        PlayerPrefs.Save();
-    }
+    public static void ResetAllPlayerPrefs() => PlayerPrefs.DeleteAll();
     #endregion
 }

@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Shop component of a shop building, on its Building's GameObject; its ShopPoints are children. A new shop
-/// starts from its data in Awake; a loaded one then takes its save. Each day it plans a number of
-/// clients per client type from its grade, its profit and the other shops, and sells to them at its
-/// points.
+/// Shop component on a shop building's GameObject, its ShopPoints as children. A new shop starts
+/// from its data in Awake; a loaded one then takes its save. Each day it plans a number of clients
+/// per client type from its grade, its profit and the other shops, and sells to them at its points.
 /// </summary>
 public abstract class Shop : MonoBehaviour
 {
@@ -13,9 +12,9 @@ public abstract class Shop : MonoBehaviour
 
     #region Fields
 
+    [SerializeField] private ShopData _data = null;
     [SerializeField] private Animator _animator = null;
 
-    private Building _building;
     protected string _uniqueId;
     protected string _displayName;
     protected int _efficiencyLevel;
@@ -28,11 +27,8 @@ public abstract class Shop : MonoBehaviour
     #endregion
     #region Props
 
-    /// <summary>
-    /// The building's data.
-    /// </summary>
-    public ShopData Data => (ShopData)_building.Data;
-    public Building Building => _building;
+    public ShopData Data => _data;
+    public Building Building => GetComponent<Building>();
     public string UniqueId => _uniqueId;
     public string DisplayName => _displayName;
     public int EfficiencyLevel => _efficiencyLevel;
@@ -50,7 +46,6 @@ public abstract class Shop : MonoBehaviour
 
     protected virtual void Awake()
     {
-        _building = GetComponent<Building>();
         _shopPoints = GetComponentsInChildren<ShopPoint>();
         foreach (ShopPoint shopPoint in _shopPoints)
         {

@@ -28,8 +28,8 @@ public class ShopSelection : Shop
     #region Initialization and Save
 
     /// <summary>
-    /// A new shop sells the articles unlocked at start, every article priced at its cost plus the
-    /// data's starting profit.
+    /// A new shop sells the first articles unlocked at start, up to MaxSelectedArticles, every
+    /// article priced at its cost plus the data's starting profit.
     /// </summary>
     protected override void Awake()
     {
@@ -41,7 +41,7 @@ public class ShopSelection : Shop
 
             if (article.UnlockedAtStart)
             {
-                _selectedArticles.Add(article.Name);
+                SelectArticle(article.Name);
             }
         }
     }

@@ -7,8 +7,6 @@ using System.IO;
 namespace UnityEngine
 {
     public class Sprite : Object { }
-    public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Material : Object { }
     public class TextAsset : Object
     {
