@@ -82,7 +82,7 @@ namespace Example
 
         static Type ElementType(Type t) => t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         static bool IsAsset(Type t) => typeof(UnityEngine.Object).IsAssignableFrom(t);
-        static bool IsNested(Type t) => t.Assembly == _game && !t.IsEnum && !IsAsset(t) && (t.IsValueType || t.IsClass);
+        static bool IsNested(Type t) => t.Assembly == _game && !t.IsEnum && !IsAsset(t);
 
         // Sets the referenced assets and art placeholders, and gives null arrays/lists/strings Unity's empty value.
         static void Resolve(object target, Type type, JObject json)

@@ -17,6 +17,7 @@ public static class Host
     public static void Start()
     {
         EngineHost.LocalizationFolder = Path.Combine(AppContext.BaseDirectory, "Localization");
+        EngineHost.MousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f); // the pointer rests mid-screen
         Data = DataLoader.LoadAll(Path.Combine(AppContext.BaseDirectory, "Data"));
         SceneManager.RegisterScene(SceneTransitionManager.SCENE_MENU, SceneMenu.Build);
         SceneManager.RegisterScene(SceneTransitionManager.SCENE_GAME, SceneGame.Build);

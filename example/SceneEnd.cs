@@ -14,8 +14,7 @@ static class SceneEnd
         Dialogue(canvas);
 
         var lightbug = Prefab("Lightbug");
-        var rect = Rect(lightbug);
-        Set(Add<EndMenuLightbug>(lightbug), "_rectTransform", rect);
+        With<EndMenuLightbug>(lightbug, "_rectTransform", Rect(lightbug));
 
         var end = Add<EndMenuManager>(canvas, "EndMenu");
         Anim(end.gameObject);

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Kit;
 
@@ -24,7 +25,7 @@ static class SceneGame
         var camera = Go("Main Camera", rig).AddComponent<Camera>();
         camera.tag = "MainCamera";
         camera.orthographicSize = 5f;
-        Set(Add<CameraMover>(rig), "_camera", camera, "_autoMoveCurve", Linear(0f, 0f, 1f, 1f));
+        Set(Add<CameraMover>(rig), "_camera", camera, "_autoMoveCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
 
         Parameters();
         foreach (var data in Host.Data.Values.OfType<ClientTypeData>()) Set(data, "_prefab", VillagerPrefab(data));
@@ -37,7 +38,7 @@ static class SceneGame
         var canvas = Go("Canvas");
         canvas.AddComponent<Canvas>();
         Hud(canvas);
-        var management = Management(canvas);
+        Management(canvas);
         Selection(canvas);
         Customization(canvas);
         Report(canvas);
@@ -89,8 +90,7 @@ static class SceneGame
                 .Concat(Enum.GetValues<EStreetElectricPoleType>().Select(p => new StreetElementRegular { FirstPosition = 3, Frequency = 4, IsElectricPole = true, ElectricPoleType = p, Prefabs = new[] { Element("Pole" + p) } })).ToArray(),
             "_elementsRandom", new[] { new StreetElementRandom { MinFirstPosition = 2, MaxFirstPosition = 4, MinFrequency = 3, MaxFrequency = 5, Prefabs = new[] { Element("Bench") } } });
 
-        var buildings = Go("Buildings", street);
-        Set(M<StreetManager>(), "_buildingsHolder", buildings.transform, "_streetConstructor", constructor, "_bikePaths", new[]
+        Set(M<StreetManager>(), "_streetConstructor", constructor, "_bikePaths", new[]
         {
             new StreetPath { Point1Transform = Go("BikeStart", street, 3f * Along + Front).transform, Point2Transform = Go("BikeEnd", street, -40f * Along + Front).transform },
             new StreetPath { Point1Transform = Go("BikeStart2", street, -40f * Along + 2f * Front).transform, Point2Transform = Go("BikeEnd2", street, 3f * Along + 2f * Front).transform },
@@ -171,6 +171,8 @@ static class SceneGame
         var center = -data.Width / 2f * Along;
         var building = Set(Add<Building>(go), "_data", data,
             "_hiddenObjectSpots", new[] { new HiddenObjectSpot { Point = Go("HiddenObjectSpot", go, center - 0.5f * Along + 0.5f * Front).transform, SpriteOrder = 5 } });
+        foreach (var (sign, key) in new[] { ("_upgradeSign", "UPGRADE"), ("_manageSign", data is ShopData ? "SHOP" : "SERVICES"), ("_customizeSign", "CUSTOMIZE"), ("_demolishSign", "DEMOLISH") })
+            Get<Button>(building, sign).Tip("TOOLTIP_" + key);
         Set(Add<UpgradableBuilding>(go), "_upgrades", new[] { 1, 2 }.Select(i => Host.Data.GetValueOrDefault($"{type}Upgrade{i}")).OfType<UpgradeData>().ToArray());
         var parts = new[]
         {
@@ -228,7 +230,7 @@ static class SceneGame
         var thinker = Add<VillagerThinker>(go, under: bubble);
         var save = Add<ThoughtSaveButton>(bubble, "ThoughtSave");
         Anim(save.gameObject);
-        save.gameObject.AddComponent<Button>().On(save.OnPointerClick).Pad(EUIShortcut.Y);
+        save.gameObject.AddComponent<Button>().On(save.OnPointerClick);
         Btn(bubble, "ThoughtQuit", villager.OnThoughtQuitButtonClicked);
         var preview = Go("ThoughtPreview", go, false);
         Set(Add<ThoughtBubbleAnimationListener>(preview), "_villagerThinker", thinker);
@@ -245,7 +247,7 @@ static class SceneGame
         Anim(hud.gameObject);
         var speed = Go("SpeedButtons", hud.gameObject);
         var speedButtons = Add<SpeedButtonsController>(speed);
-        Get<Toggle>(speedButtons, "_togglePause").On(_ => speedButtons.OnSpeedButtonPauseClicked());
+        Get<Toggle>(speedButtons, "_togglePause").On(_ => speedButtons.OnSpeedButtonPauseClicked()).Tip("TOOLTIP_PAUSE");
         Get<Toggle>(speedButtons, "_toggleSpeed1").On(_ => speedButtons.OnSpeedButtonNormalClicked());
         Get<Toggle>(speedButtons, "_toggleSpeed2").On(_ => speedButtons.OnSpeedButtonFastClicked());
         Get<Toggle>(speedButtons, "_toggleSpeed3").On(_ => speedButtons.OnSpeedButtonVeryFastClicked());
@@ -272,11 +274,14 @@ static class SceneGame
         Set(hud, "_canvas", canvas, "_speedButtons", speed, "_speedButtonsController", speedButtons, "_clientTypeDetailsHUDDisplay", details,
             "_gameStateDescriptions", Enum.GetValues<EGameState>().Skip(1).Select(s => new GameStateDescription
                 { State = s, DescriptionKey = "GAME_STATE_" + Regex.Replace(s.ToString(), "(?<!^)([A-Z])", "_$1").ToUpper() }).ToArray(),
-            "_reportButton", Btn(hud.gameObject, "ReportButton", hud.OnReportButtonClicked).gameObject,
-            "_objectivesButton", Btn(hud.gameObject, "ObjectivesButton", hud.OnMissionButtonClicked).gameObject,
+            "_reportButton", Btn(hud.gameObject, "ReportButton", hud.OnReportButtonClicked).Tip("TOOLTIP_REPORT").gameObject,
+            "_objectivesButton", Btn(hud.gameObject, "ObjectivesButton", hud.OnMissionButtonClicked).Tip("TOOLTIP_OBJECTIVES").gameObject,
             "_dailyNewsButton", Btn(hud.gameObject, "DailyNewsButton", hud.OnDailyNewsButtonClicked).gameObject,
             "_objectivesPanel", Objectives(hud.gameObject, "ObjectivesPanel"), "_dailyNewsPanel", news, "_miniMenuPanel", mini);
-        Btn(hud.gameObject, "SettingsButton", hud.OnSettingsButtonClicked).Pad(EUIShortcut.Start);
+        Btn(hud.gameObject, "SettingsButton", hud.OnSettingsButtonClicked).Pad(EUIShortcut.Start).Tip("TOOLTIP_SETTINGS");
+        foreach (var (field, key) in new[] { ("_moneyText", "MONEY"), ("_peopleText", "PEOPLE"), ("_beautyText", "BEAUTY"), ("_dayText", "DAY"), ("_timeText", "TIME"), ("_speedText", "SPEED") })
+            Get<TMP_Text>(hud, field).Tip("TOOLTIP_" + key);
+        Get<SatisfactionDisplay>(hud, "_satisfactionDisplay").Tip("TOOLTIP_SATISFACTION");
     }
 
     static ObjectivesPanel Objectives(GameObject parent, string name)
@@ -296,13 +301,15 @@ static class SceneGame
         var screen = Go("ManagementScreen", go);
         Anim(go);
         var management = Add<ManagementManager>(go, under: screen);
-        Get<Button>(management, "_newBuildingButton").On(management.OnNewBuildingButtonClicked).Pad(EUIShortcut.Y);
+        Get<Button>(management, "_newBuildingButton").On(management.OnNewBuildingButtonClicked).Pad(EUIShortcut.Y).Tip("TOOLTIP_NEW_BUILDING");
         Get<Button>(management, "_startDayButton").On(management.OnStartDayButtonClicked).Pad(EUIShortcut.Start);
         UnityEngine.Events.UnityAction close = management.OnStopManagingBuildingClicked;
 
         var upgrade = Add<UpgradeWindow>(go, "UpgradeWindow");
-        Get<Button>(upgrade, "_button1").On(upgrade.OnButton1Clicked);
-        Get<Button>(upgrade, "_button2").On(upgrade.OnButton2Clicked);
+        Get<Button>(upgrade, "_button1").On(upgrade.OnButton1Clicked)
+            .When(EventTriggerType.PointerEnter, upgrade.OnButton1PointerEnter).When(EventTriggerType.PointerExit, upgrade.OnButtonPointerExit);
+        Get<Button>(upgrade, "_button2").On(upgrade.OnButton2Clicked)
+            .When(EventTriggerType.PointerEnter, upgrade.OnButton2PointerEnter).When(EventTriggerType.PointerExit, upgrade.OnButtonPointerExit);
         Set(upgrade, "_button2GameObjects", new[] { Get<Button>(upgrade, "_button2").gameObject });
 
         var recipe = Add<ShopRecipeManagementWindow>(go, "ShopRecipeWindow");
@@ -411,7 +418,8 @@ static class SceneGame
         GameObject Screen(string name, params (string button, UnityEngine.Events.UnityAction action)[] buttons)
         {
             var panel = Go(name, io.gameObject);
-            foreach (var (button, action) in buttons) Btn(panel, button, action);
+            Btn(panel, buttons[0].button, buttons[0].action).Pad(EUIShortcut.A);
+            foreach (var (button, action) in buttons.Skip(1)) Btn(panel, button, action);
             return panel;
         }
         Set(io, "_introPanel", Screen("IntroPanel", ("IntroStart", io.OnStartButtonClicked)),

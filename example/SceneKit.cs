@@ -50,6 +50,14 @@ static class Kit
         return c;
     }
 
+    /// <summary>Adds T with those fields set (Set's pairs) before the rest is filled.</summary>
+    public static T With<T>(GameObject go, params object[] pairs) where T : Component
+    {
+        var c = Set(go.AddComponent<T>(), pairs);
+        Fill(c);
+        return c;
+    }
+
     /// <summary>As a scene file deserializes: null arrays and lists are empty, and each unset reference of an Own type
     /// is a child named after the field.</summary>
     public static void Fill(Component c, GameObject under = null)
@@ -92,8 +100,6 @@ static class Kit
     public static Sprite[] Sprites(int count) => Enumerable.Range(0, count).Select(i => new Sprite { name = "Sprite" + i }).ToArray();
 
     public static AudioClip Clip(string name) => AudioClip.Create(name, 22050, 1, 44100, false);
-
-    public static AnimationCurve Linear(float x0, float y0, float x1, float y1) => AnimationCurve.Linear(x0, y0, x1, y1);
     #endregion
 
     #region Listeners and animation events
@@ -113,11 +119,28 @@ static class Kit
         return animator;
     }
 
-    /// <summary>A gamepad shortcut on a button.</summary>
+    /// <summary>An EventTrigger entry on c's object: action when that event reaches it.</summary>
+    public static T When<T>(this T c, EventTriggerType type, UnityAction action) where T : Component
+    {
+        var trigger = c.GetComponent<EventTrigger>() ?? c.gameObject.AddComponent<EventTrigger>();
+        var entry = new EventTrigger.Entry { eventID = type };
+        entry.callback.AddListener(_ => action());
+        trigger.triggers.Add(entry);
+        return c;
+    }
+
+    /// <summary>A tooltip shown while the pointer is over c.</summary>
+    public static T Tip<T>(this T c, string key) where T : Component
+    {
+        With<TooltipOnHover>(c.gameObject, "_defaultKey", key);
+        return c;
+    }
+
+    /// <summary>A gamepad shortcut on a button (its glyph shows while selected with a gamepad).</summary>
     public static Button Pad(this Button b, EUIShortcut shortcut)
     {
-        Set(Add<GamepadButtonController>(b.gameObject), "_shortcut", shortcut, "_button", b);
-        return b;
+        var pad = With<GamepadButtonController>(b.gameObject, "_shortcut", shortcut, "_button", b);
+        return b.When(EventTriggerType.Select, pad.OnSelect).When(EventTriggerType.Deselect, pad.OnDeselect);
     }
     #endregion
 
@@ -164,7 +187,7 @@ static class Kit
         var audio = source.AddComponent<AudioSource>();
         Set(Add<SoundsManager>(Go("SoundsManager")),
             "_soundClips", Enum.GetValues<ESoundName>().Select(n => new SoundsManager.SoundClip { Name = n, Clip = Clip(n.ToString()) }).ToArray(),
-            "_soundAudioSourcePrefab", Set(Add<SoundAudioSource>(source), "_audioSource", audio));
+            "_soundAudioSourcePrefab", With<SoundAudioSource>(source, "_audioSource", audio));
     }
 
     /// <summary>The dialogue box: "Delay" opens it after a beat, "Close" hands back once its clip ends.</summary>
