@@ -13,7 +13,7 @@ static class SceneEnd
         canvas.AddComponent<Canvas>();
         Dialogue(canvas);
 
-        var lightbug = Prefab("Lightbug");
+        var lightbug = Fleeting(Prefab("Lightbug"), 5f);
         With<EndMenuLightbug>(lightbug, "_rectTransform", Rect(lightbug));
 
         var end = Add<EndMenuManager>(canvas, "EndMenu");

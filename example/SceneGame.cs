@@ -52,7 +52,7 @@ static class SceneGame
         var popupPanel = Go("PopupPanel", popup.gameObject);
         Btn(popupPanel, "PopupButton", popup.OnPopupButtonClicked).Pad(EUIShortcut.A);
         Set(popup, "_popupPanel", popupPanel);
-        Set(Add<FXManager>(canvas, "FX"), "_moneyFXPrefab", Fx("MoneyFX"), "_recycleFXPrefab", Fx("RecycleFX"));
+        Set(Add<FXManager>(canvas, "FX"), "_moneyFXPrefab", Fleeting(Prefab("MoneyFX")), "_recycleFXPrefab", Fleeting(Prefab("RecycleFX")));
     }
 
     #region Parameters and data
@@ -111,8 +111,6 @@ static class SceneGame
         var trash = Prefab("Trash");
         Anim(trash, "Clean", 0.5f, nameof(SelfDestroyer.DestroySelf));
         trash.AddComponent<SelfDestroyer>();
-        var worker = Prefab("TanukiWorker");
-        worker.AddComponent<SelfDestroyer>();
         var bike = Prefab("Bike");
         Anim(bike);
         Add<StreetStuffSpriteOrderer>(bike);
@@ -122,7 +120,7 @@ static class SceneGame
         Set(M<DaytimeManager>(), "_skyGradient", Sky(),
             "_hiddenObjectPrefab", Set(Add<HiddenObject>(hidden), "_objectSprites", Sprites(3)),
             "_trashPrefab", Set(Add<Trash>(trash), "_objectSprites", Sprites(3), "_spriteOrderer", Add<StreetStuffSpriteOrderer>(trash),
-                "_tanukiWorkerPrefab", Add<StreetStuffSpriteOrderer>(worker)),
+                "_tanukiWorkerPrefab", Add<StreetStuffSpriteOrderer>(Fleeting(Prefab("TanukiWorker"), 2f))),
             "_bikePrefabs", new[] { Add<Bike>(bike) }, "_catPrefabs", new[] { Add<Cat>(cat) });
     }
 
@@ -143,19 +141,10 @@ static class SceneGame
         Set(Add<StreetElementSpritesOrderer>(go), "_spriteRenderers", new[] { sprite }, "_spriteBases", new[] { go.transform });
         if (leaves)
         {
-            var leaf = Prefab("Leaf");
+            var leaf = Fleeting(Prefab("Leaf"), 3f);
             leaf.AddComponent<SpriteRenderer>();
-            leaf.AddComponent<SelfDestroyer>();
             Set(Add<LeavesSpanwner>(go, "Leaves"), "_leafPrefab", leaf);
         }
-        return go;
-    }
-
-    static GameObject Fx(string name)
-    {
-        var go = Prefab(name);
-        Anim(go);
-        go.AddComponent<SelfDestroyer>();
         return go;
     }
     #endregion
@@ -180,23 +169,13 @@ static class SceneGame
             new CustomizationPart { NameKey = "CUSTO_COLOR_ROOF", Flag = ECustomizationFlag.ColorRoof, OptionColors = new() { ECustomizationColor.Red, ECustomizationColor.Brown, ECustomizationColor.Grey } },
             new CustomizationPart { NameKey = "CUSTO_ROOF", Flag = ECustomizationFlag.Roof, OptionColors = new() { ECustomizationColor.None, ECustomizationColor.None, ECustomizationColor.None } },
         };
-        Set(Add<CustomizableBuilding>(go), "_customizationParts", parts,
-            "_defaultFlags", parts.Select(p => new CustomizationFlagIndex { Flag = p.Flag }).ToArray());
-
-        var activity = type switch { EBuildingType.Park => EVillagerInteractionAnimTrigger.Sit, EBuildingType.Onsen => EVillagerInteractionAnimTrigger.Onsen, _ => EVillagerInteractionAnimTrigger.Extra };
-        Set(Add<ExtraActivityPoint>(Go("ActivityPoint", go, center + 2f * Front)), "_animTrigger", activity, "_duration", 2f);
+        Set(Add<CustomizableBuilding>(go), "_customizationParts", parts);
+        Add<ExtraActivityPoint>(Go("ActivityPoint", go, center + 2f * Front));
         if (data is ShopData shop)
         {
             Set(data is ShopRecipeData ? (Shop)Add<ShopRecipe>(go) : Add<ShopSelection>(go), "_data", shop);
-            var trigger = type switch
-            {
-                EBuildingType.ShopRamen => EVillagerInteractionAnimTrigger.Ramen, EBuildingType.ShopBoba => EVillagerInteractionAnimTrigger.Boba,
-                EBuildingType.ShopFlowers => EVillagerInteractionAnimTrigger.Florist, EBuildingType.ShopKonbini => EVillagerInteractionAnimTrigger.Konbini,
-                EBuildingType.ShopBookstore => EVillagerInteractionAnimTrigger.BookStore, _ => EVillagerInteractionAnimTrigger.Karaoke,
-            };
-            foreach (var offset in new[] { -0.4f, 0.4f })
-                Set(Add<ShopPoint>(Go("ShopPoint", go, center + Front + offset * Along)), "_animTrigger", trigger);
-            if (data is ShopRecipeData recipeData) Set(recipeData, "_recipeVisual", RecipeVisualPrefab(recipeData));
+            foreach (var offset in new[] { -0.4f, 0.4f }) Add<ShopPoint>(Go("ShopPoint", go, center + Front + offset * Along));
+            if (data is ShopRecipeData recipe) Set(recipe, "_recipeVisual", RecipeVisualPrefab(recipe));
         }
         return building;
     }
@@ -234,7 +213,7 @@ static class SceneGame
         Btn(bubble, "ThoughtQuit", villager.OnThoughtQuitButtonClicked);
         var preview = Go("ThoughtPreview", go, false);
         Set(Add<ThoughtBubbleAnimationListener>(preview), "_villagerThinker", thinker);
-        Anim(preview);
+        Anim(preview, "", 2f, nameof(ThoughtBubbleAnimationListener.OnAnimatorEventCloseThoughtPreview));
         Set(thinker, "_thoughtBubble", bubble, "_saveButton", save, "_thoughtPreview", preview, "_villager", villager);
         return villager;
     }
@@ -295,7 +274,7 @@ static class SceneGame
     #endregion
 
     #region Management
-    static ManagementManager Management(GameObject canvas)
+    static void Management(GameObject canvas)
     {
         var go = Go("Management", canvas);
         var screen = Go("ManagementScreen", go);
@@ -350,7 +329,7 @@ static class SceneGame
         foreach (MonoBehaviour window in new MonoBehaviour[] { upgrade, recipe, selection, services })
             Btn(window.gameObject, window.name + "Close", close).Pad(EUIShortcut.Cancel);
 
-        return Set(management, "_UIScreen", screen, "_upgradeWindow", upgrade, "_shopRecipeManagementWindow", recipe,
+        Set(management, "_UIScreen", screen, "_upgradeWindow", upgrade, "_shopRecipeManagementWindow", recipe,
             "_shopSelectionManagementWindow", selection, "_serviceManagementWindow", services, "_demolitionWindow", demolition);
     }
 

@@ -119,6 +119,14 @@ static class Kit
         return animator;
     }
 
+    /// <summary>A prefab whose clip ends by destroying it: SelfDestroyer called by the clip's last event.</summary>
+    public static GameObject Fleeting(GameObject go, float seconds = 1f)
+    {
+        go.AddComponent<SelfDestroyer>();
+        Anim(go, "", seconds, nameof(SelfDestroyer.DestroySelf));
+        return go;
+    }
+
     /// <summary>An EventTrigger entry on c's object: action when that event reaches it.</summary>
     public static T When<T>(this T c, EventTriggerType type, UnityAction action) where T : Component
     {

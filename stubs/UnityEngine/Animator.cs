@@ -19,9 +19,11 @@ namespace UnityEngine
         public AnimatorUpdateMode updateMode { get; set; }
 
         /// <summary>Host side: when <paramref name="trigger"/> is set (or a bool of that name turns true), after <paramref name="delay"/>
-        /// seconds <c>gameObject.SendMessage(method)</c>, as a clip's animation event would.</summary>
+        /// seconds <c>gameObject.SendMessage(method)</c>, as a clip's animation event would. The trigger "" is the default
+        /// state: its events run each time the animator is enabled.</summary>
         public void AddEvent(string trigger, float delay, string method) => _events.Add(new Event { trigger = trigger, delay = delay, method = method });
 
+        void OnEnable() => Fire("");
         public void SetTrigger(string name) { _parameters[name] = 1; Fire(name); }
         public void ResetTrigger(string name) => _parameters.Remove(name);
         public void SetBool(string name, bool value)

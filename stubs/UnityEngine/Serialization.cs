@@ -87,29 +87,31 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        static Dictionary<string, int> _ints;
+        static Dictionary<string, string> _values;
         static string _path;
 
         /// <summary>The values of the current data folder (read again when the folder changes).</summary>
-        static Dictionary<string, int> Ints
+        static Dictionary<string, string> Values
         {
             get
             {
                 var path = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-                if (_ints == null || path != _path)
+                if (_values == null || path != _path)
                 {
                     _path = path;
-                    _ints = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(path)) : new Dictionary<string, int>();
+                    _values = File.Exists(path) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
                 }
-                return _ints;
+                return _values;
             }
         }
-        internal static void Forget() => _ints = null;
+        internal static void Forget() => _values = null;
 
-        public static int GetInt(string key, int defaultValue = 0) => Ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetInt(string key, int value) { Ints[key] = value; Save(); }
-        public static void DeleteAll() { Ints.Clear(); Save(); }
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue;
+        public static void SetInt(string key, int value) => SetString(key, value.ToString());
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
+        public static void SetString(string key, string value) { Values[key] = value; Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
         /// <summary>Writes the file (every change also writes it, as the player's quit would).</summary>
-        public static void Save() { var ints = Ints; File.WriteAllText(_path, JsonConvert.SerializeObject(ints)); }
+        public static void Save() { var values = Values; File.WriteAllText(_path, JsonConvert.SerializeObject(values)); }
     }
 }

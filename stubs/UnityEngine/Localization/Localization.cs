@@ -113,12 +113,17 @@ namespace UnityEngine.Localization.Settings
             }
         }
 
-        /// <summary>The chosen locale; English (the first) until one is chosen.</summary>
+        /// <summary>The chosen locale, kept in PlayerPrefs as the package's startup selector does; English (the first) until one is chosen.</summary>
         public static Locale SelectedLocale
         {
-            get { var locales = AvailableLocales.Locales; return _selected ??= locales.Count > 0 ? locales[0] : new Locale("en"); }
-            set => _selected = value;
+            get
+            {
+                var locales = AvailableLocales.Locales;
+                return _selected ??= locales.FirstOrDefault(l => l.Identifier.Code == PlayerPrefs.GetString(SelectedLocaleKey)) ?? (locales.Count > 0 ? locales[0] : new Locale("en"));
+            }
+            set { _selected = value; PlayerPrefs.SetString(SelectedLocaleKey, value.Identifier.Code); }
         }
+        const string SelectedLocaleKey = "selected-locale";
 
         /// <summary>Nothing loads asynchronously here: already done.</summary>
         public static IEnumerator InitializationOperation => Done();
