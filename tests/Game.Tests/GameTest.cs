@@ -1,0 +1,133 @@
+// Test helpers: each test starts the game as its player would (the start's own Host and scene builders), in a save
+// folder of its own, with Random seeded; then clicks, presses and steps frames as the player does.
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(SaveFolder);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", SaveFolder);
+        SteamUserStats.ResetAllStats(true);
+        Restart();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        Directory.Delete(SaveFolder, true);
+    }
+
+    /// <summary>The game's static fields as a new process has them, before any test ran the game.</summary>
+    static readonly (FieldInfo Field, object Value)[] FirstStatics = typeof(GameManager).Assembly.GetTypes()
+        .Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly); })
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
+    /// <summary>A new run of the game on the same save folder: the engine and the game's static state are
+    /// forgotten, as when the process ends, then the start opens the menu.</summary>
+    protected static void Restart(int seed = 1)
+    {
+        EngineHost.Reset();
+        foreach (var (field, value) in FirstStatics)
+            field.SetValue(null, value is Array array ? array.Clone() : value is ICollection ? Activator.CreateInstance(value.GetType(), value) : value);
+        UnityEngine.Random.InitState(seed);
+        Host.Start();
+        Frames(3);
+    }
+
+    protected static void Frames(int count = 1)
+    {
+        for (int i = 0; i < count; i++) EngineHost.Step();
+    }
+
+    protected static void Seconds(float seconds) => EngineHost.Run(seconds);
+
+    /// <summary>Steps frames until the condition holds (at most <paramref name="seconds"/> of play), and asserts it does.</summary>
+    protected static void Until(Func<bool> condition, float seconds = 30f)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 1f / 60f) EngineHost.Step();
+        Assert.True(condition());
+    }
+
+    protected static GameObject Find(string name)
+    {
+        var go = GameObject.Find(name);
+        Assert.True(go != null, name + " is not shown");
+        return go;
+    }
+
+    /// <summary>A click on the active object of that name, then a few frames.</summary>
+    protected static void Click(string name) => Click(Find(name));
+
+    protected static void Click(Component component) => Click(component.gameObject);
+
+    protected static void Click(GameObject go)
+    {
+        EngineHost.Click(go);
+        Frames(3);
+    }
+
+    protected static T One<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    protected static T Field<T>(object owner, string name) => Host.Get<T>(owner, name);
+
+    protected static string SceneName => SceneManager.GetActiveScene().name;
+
+    /// <summary>Main menu → Missions → Mission n → Start, through the intro dialogue and panel, to the first management day.</summary>
+    protected static void StartMission(int mission)
+    {
+        Click("MissionsButton");
+        Click($"Mission{mission}Start");
+        ToManagement("IntroStart");
+    }
+
+    /// <summary>Main menu → Sandbox → Start of that mode, to its first management day.</summary>
+    protected static void StartSandbox(string mode)
+    {
+        Click("SandboxButton");
+        Click($"Sandbox{mode}Start");
+        ToManagement("IntroSandboxStart");
+    }
+
+    /// <summary>Clicks through the dialogue, then the intro panel's start button, to the first management day.</summary>
+    protected static void ToManagement(string introButton)
+    {
+        Until(() => SceneName == "GameScene");
+        Frames(2);
+        Until(() => DialogueManager.IsShowingDialogue || GameObject.Find(introButton) != null);
+        SkipDialogue();
+        Until(() => GameObject.Find(introButton) != null);
+        Click(introButton);
+        Until(() => GameManager.GameState == EGameState.Management);
+    }
+
+    /// <summary>Clicks until the dialogue on screen has ended, as the player reads on.</summary>
+    protected static void SkipDialogue()
+    {
+        var input = One<UnityEngine.InputSystem.PlayerInput>();
+        for (int i = 0; i < 40 && DialogueManager.IsShowingDialogue; i++)
+        {
+            input.Trigger("UI/MouseClick", true);
+            Frames(1);
+            input.Trigger("UI/MouseClick", false);
+            Seconds(0.3f);
+        }
+        Assert.False(DialogueManager.IsShowingDialogue);
+    }
+}
