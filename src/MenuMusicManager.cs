@@ -1,46 +1,13 @@
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Music of the menu scene: faded in when the menu starts, faded out before another scene loads.
+/// Music of the menu scene: the end scene's fades, faded in as soon as the menu starts, faded out
+/// before another scene loads.
 /// </summary>
-public class MenuMusicManager : MonoBehaviour
+public class MenuMusicManager : EndMenuMusicManager
 {
-    [SerializeField] private AudioSource _audioSource;
-    [SerializeField] private float _fadeDuration = 1f;
-
     private void Start()
     {
         FadeIn();
-    }
-
-    public void FadeIn()
-    {
-        _audioSource.volume = 0f;
-        _audioSource.Play();
-        StopAllCoroutines();
-        StartCoroutine(Fade(1f));
-    }
-
-    public void FadeOut()
-    {
-        StopAllCoroutines();
-        StartCoroutine(Fade(0f));
-    }
-
-    /// <summary>
-    /// Unscaled time, so the fade runs while the game is paused, as the scene transition does.
-    /// </summary>
-    private IEnumerator Fade(float targetVolume)
-    {
-        float startVolume = _audioSource.volume;
-
-        for (float timer = 0f; timer < _fadeDuration; timer += Time.unscaledDeltaTime)
-        {
-            _audioSource.volume = Mathf.Lerp(startVolume, targetVolume, timer / _fadeDuration);
-            yield return null;
-        }
-
-        _audioSource.volume = targetVolume;
     }
 }
