@@ -1,0 +1,175 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>What the building and shop tests do as the player: read a text, place a building, play a day.</summary>
+public abstract class StreetTest : GameTest
+{
+    protected static string Text(string name) => Find(name).GetComponent<TMP_Text>().text;
+
+    /// <summary>A text of the card shown in the building selection.</summary>
+    protected static string Card(string field) => Field<TMP_Text>(One<BuildingCard>(), field).text;
+
+    /// <summary>New building → the card shown (right arrow clicks to pick it, left ones if negative) → OK → the
+    /// customization's end, back in management.</summary>
+    protected static void Place(int rightClicks)
+    {
+        Click("newBuildingButton");
+        for (int i = 0; i < System.Math.Abs(rightClicks); i++) Click(rightClicks > 0 ? "SelectionRight" : "SelectionLeft");
+        Click("okButton");
+        Click("CustomizationEnd");
+        Assert.Equal(EGameState.Management, GameManager.GameState);
+    }
+
+    /// <summary>Sandbox builder with apartments and the service building (the last card); its window hires the service.</summary>
+    protected static void HireService(EServiceName service)
+    {
+        StartSandbox("Builder");
+        Place(0);
+        Place(-1);
+        Click(Field<Button>(StreetManager.Buildings[1], "_manageSign"));
+        Click(Field<Toggle>(Find("Service" + service).GetComponent<ServiceToggle>(), "_toggle"));
+        Click("buyButton");
+        Click("ServiceWindowClose");
+    }
+
+    /// <summary>The option a building shows of a customization flag (its animator's integer of that name).</summary>
+    protected static float Shown(Building building, ECustomizationFlag flag) =>
+        Field<Dictionary<string, float>>(Field<Animator>(building.CustomizableBuilding, "_animator"), "_parameters").GetValueOrDefault(flag.ToString());
+
+    /// <summary>Start day at x4 → the daily report → its end → the next management day (the mission is saved then).</summary>
+    protected static void PlayDay()
+    {
+        int day = GameManager.Day;
+        Click("startDayButton");
+        Click("toggleSpeed3");
+        Until(() => GameManager.GameState == EGameState.DailyReport, 120f);
+        Click("ReportEnd");
+        Until(() => GameManager.Day == day + 1 && GameManager.GameState == EGameState.Management);
+    }
+
+    /// <summary>A new run of the game, back in the sandbox builder from its save.</summary>
+    protected static void ContinueBuilder()
+    {
+        Restart();
+        Click("SandboxButton");
+        Click("SandboxBuilderContinue");
+        ToManagement("IntroSandboxStart");
+    }
+}
+
+public class BuildingTests : StreetTest
+{
+
+    [Fact]
+    public void Job07_BuildingPlacement()
+    {
+        StartSandbox("Builder");
+        Assert.Equal("¥100000", Text("moneyText"));
+        Click("newBuildingButton");
+        Assert.Equal("Apartments", Card("_nameText"));
+        Assert.Equal("FREE", Card("_costText"));
+        Click("okButton");
+        Click("CustomizationEnd");
+        Assert.Equal("10", Text("peopleText"));
+        Assert.Equal("0", Text("beautyText"));
+
+        Click("newBuildingButton");
+        for (int i = 0; i < 3; i++) Click("SelectionRight");
+        Assert.Equal("Park", Card("_nameText"));
+        Assert.Equal("¥20", Card("_costText"));
+        Assert.Equal("+10", Card("_beautyText"));
+        Click("okButton");
+        Click("CustomizationEnd");
+        Assert.Equal("¥99980", Text("moneyText"));
+        Assert.Equal("10", Text("beautyText"));
+        var street = StreetManager.Buildings;
+        Assert.Equal(new[] { EBuildingType.HouseYoung, EBuildingType.Park }, street.Select(b => b.Data.BuildingType));
+        Assert.True(street[1].transform.position.x < street[0].transform.position.x - 1f);
+    }
+
+    [Fact]
+    public void Job08_Customization()
+    {
+        StartSandbox("Builder");
+        Click("newBuildingButton");
+        Click("okButton");
+        // One selector a part (walls colour, roof colour, roof); a click on one of its options.
+        var selectors = Object.FindObjectsOfType<CustomizationOptionsSelector>();
+        Assert.Equal(new[] { "Walls colour", "Roof colour", "Roof" }, selectors.Select(s => Field<TMP_Text>(s, "_nameText").text));
+        void Pick(int part, int option) => Click(Field<Toggle>(Field<List<CustomizationOptionButton>>(selectors[part], "_buttons")[option], "_toggle"));
+        Pick(0, 2);
+        Pick(1, 1);
+        Pick(2, 2);
+        Click("CustomizationEnd");
+        PlayDay();
+
+        ContinueBuilder();
+        var building = StreetManager.Buildings.Single().CustomizableBuilding;
+        Assert.Equal((2, 1, 2), (building.GetFlag(ECustomizationFlag.ColorBase), building.GetFlag(ECustomizationFlag.ColorRoof), building.GetFlag(ECustomizationFlag.Roof)));
+    }
+
+    [Fact]
+    public void Job09_Upgrades()
+    {
+        StartSandbox("Builder");
+        Place(0);
+        Place(3);
+        var (house, park) = (StreetManager.Buildings[0], StreetManager.Buildings[1]);
+        Click(Field<Button>(house, "_upgradeSign"));
+        Assert.Equal(("¥30", "+5"), (Text("upgrade1TextPrice"), Text("upgrade1TextEffects")));
+        Click("UpgradeWindowLeft");
+        Assert.Equal(("¥20", "¥40"), (Text("upgrade1TextPrice"), Text("upgrade2TextPrice")));
+        EngineHost.PointerEnter(Find("button2"));
+        Assert.Equal(2, Shown(park, ECustomizationFlag.Upgrade));
+        EngineHost.PointerExit(Find("button2"));
+        Assert.Equal(0, Shown(park, ECustomizationFlag.Upgrade));
+        Click("button2");
+        Assert.Equal(("¥99940", "20"), (Text("moneyText"), Text("beautyText")));
+        Assert.Null(GameObject.Find("UpgradeWindow"));
+        Assert.Equal(2, Shown(park, ECustomizationFlag.Upgrade));
+        Assert.False(house.UpgradableBuilding.IsUpgraded);
+    }
+
+    [Fact]
+    public void Job12_Services()
+    {
+        StartSandbox("Builder");
+        Place(0);
+        Place(-1);
+        Click(Field<Button>(StreetManager.Buildings[1], "_manageSign"));
+        var window = One<ServiceManagementWindow>();
+        Assert.Equal("Recycling", Field<TMP_Text>(window, "_nameText").text);
+        Click(Field<Toggle>(Find("ServiceWaste").GetComponent<ServiceToggle>(), "_toggle"));
+        Assert.Equal(("Street cleaners", "¥50"), (Field<TMP_Text>(window, "_nameText").text, Field<TMP_Text>(window, "_costText").text));
+        Click("buyButton");
+        Assert.Equal("¥99920", Text("moneyText"));
+        Assert.True(Field<GameObject>(window, "_bought").activeSelf);
+        Click("ServiceWindowClose");
+
+        // A trash dropped during the day is cleaned by the street cleaners, and pays.
+        Click("startDayButton");
+        Until(() => One<Trash>() != null, 60f);
+        Assert.Equal("¥99920", Text("moneyText"));
+        Until(() => One<Trash>() == null, 5f);
+        Assert.Equal("¥99925", Text("moneyText"));
+        Assert.Equal(1, DailyStatsManager.OpenStats.Activities.Trash);
+    }
+
+    [Fact]
+    public void Job13_Demolition()
+    {
+        HireService(EServiceName.Recycling);
+        var (house, service) = (StreetManager.Buildings[0], StreetManager.Buildings[1]);
+        var first = house.transform.position;
+        Click(Field<Button>(house, "_demolishSign"));
+        Assert.Equal("¥10", Text("earningsText"));
+        Click("DemolitionConfirm");
+        Assert.Equal(("¥99930", "0"), (Text("moneyText"), Text("peopleText")));
+        Assert.Equal(new[] { service }, StreetManager.Buildings);
+        Assert.Equal(first, service.transform.position);
+    }
+}
