@@ -168,6 +168,8 @@ static class SceneGame
             new CustomizationPart { NameKey = "CUSTO_COLOR_BASE", Flag = ECustomizationFlag.ColorBase, OptionColors = new() { ECustomizationColor.Beige, ECustomizationColor.Blue, ECustomizationColor.Pink, ECustomizationColor.Green } },
             new CustomizationPart { NameKey = "CUSTO_COLOR_ROOF", Flag = ECustomizationFlag.ColorRoof, OptionColors = new() { ECustomizationColor.Red, ECustomizationColor.Brown, ECustomizationColor.Grey } },
             new CustomizationPart { NameKey = "CUSTO_ROOF", Flag = ECustomizationFlag.Roof, OptionColors = new() { ECustomizationColor.None, ECustomizationColor.None, ECustomizationColor.None } },
+            new CustomizationPart { NameKey = "CUSTO_TREES", Flag = ECustomizationFlag.Trees, OptionColors = new() { ECustomizationColor.None, ECustomizationColor.None } },
+            new CustomizationPart { NameKey = "CUSTO_COLOR_TREES", Flag = ECustomizationFlag.ColorTrees, OptionColors = new() { ECustomizationColor.Green, ECustomizationColor.Yellow, ECustomizationColor.Red } },
         };
         Set(Add<CustomizableBuilding>(go), "_customizationParts", parts);
         Add<ExtraActivityPoint>(Go("ActivityPoint", go, center + 2f * Front));
@@ -300,6 +302,9 @@ static class SceneGame
 
         var services = Add<ServiceManagementWindow>(go, "ServiceWindow");
         Get<Button>(services, "_buyButton").On(services.OnHireButtonClicked).Pad(EUIShortcut.A);
+        var notBought = Go("notBought", services.gameObject); // the price and hire button show until the service is hired
+        Set(services, "_notBought", notBought);
+        foreach (var field in new[] { "_buyButton", "_costText" }) Get<Component>(services, field).transform.SetParent(notBought.transform, false);
         Set(services, "_toggles", Enum.GetValues<EServiceName>().Select(s =>
         {
             var toggle = Set(Add<ServiceToggle>(services.gameObject, "Service" + s), "_service", s, "_window", services);
@@ -387,7 +392,7 @@ static class SceneGame
         foreach (var field in new[] { "_shopReport1", "_shopReport2" })
             Set(Get<ShopReport>(shops, field), "_clientTypeShopReportPrefab", ShopReportRow(), "_shopNameDisplay", Add<ShopNameDisplay>(Get<ShopReport>(shops, field).gameObject, "ShopName"));
         var satisfaction = Add<SatisfactionReportPanel>(screen, "SatisfactionPanel");
-        Set(report, "_panelOverall", overall.gameObject, "_overallReportPanel", overall, "_panelShops", shops.gameObject, "_shopsReportPanel", shops,
+        Set(report, "_UIScreen", screen, "_panelOverall", overall.gameObject, "_overallReportPanel", overall, "_panelShops", shops.gameObject, "_shopsReportPanel", shops,
             "_panelSatisfaction", satisfaction.gameObject, "_satisfactionReportPanel", satisfaction);
     }
 

@@ -10,7 +10,8 @@ static class SceneMenu
     {
         Basics();
         MultiSceneManagers();
-        Add<MenuMusicManager>(Go("MenuMusic"));
+        var music = Get<AudioSource>(Add<MenuMusicManager>(Go("MenuMusic")), "_audioSource");
+        (music.clip, music.loop) = (Clip("MenuMusic"), true);
 
         var canvas = Go("Canvas");
         canvas.AddComponent<Canvas>();

@@ -127,8 +127,8 @@ public class IntroOutroManager : Singleton<IntroOutroManager>
     }
 
     /// <summary>
-    /// Continue after an intro starts the first day; after an outro during daytime it moves on to
-    /// the daily report; any other state only closes the panels.
+    /// Continue on the outro that a won mission's save opens on starts the first day; after an outro
+    /// during daytime it moves on to the daily report; any other state only closes the panels.
     /// </summary>
     public void OnContinueButtonClicked()
     {
@@ -137,7 +137,7 @@ public class IntroOutroManager : Singleton<IntroOutroManager>
         _outroLosePanel.SetActive(false);
         _introSandboxPanel.SetActive(false);
 
-        if (GameManager.GameState == EGameState.BuildingSelection)
+        if (GameManager.GameState == EGameState.None)
         {
             GameManager.FirstDay();
         }

@@ -14,7 +14,7 @@ public abstract class StreetTest : GameTest
     protected static string Card(string field) => Field<TMP_Text>(One<BuildingCard>(), field).text;
 
     /// <summary>New building → the card shown (right arrow clicks to pick it, left ones if negative) → OK → the
-    /// customization's end, back in management.</summary>
+    /// customization's end, back in management (closing the window the day's first shop or service building opens).</summary>
     protected static void Place(int rightClicks)
     {
         Click("newBuildingButton");
@@ -22,6 +22,8 @@ public abstract class StreetTest : GameTest
         Click("okButton");
         Click("CustomizationEnd");
         Assert.Equal(EGameState.Management, GameManager.GameState);
+        foreach (var window in new[] { "ShopRecipeWindowClose", "ShopSelectionWindowClose", "ServiceWindowClose" })
+            if (GameObject.Find(window) != null) Click(window);
     }
 
     /// <summary>Sandbox builder with apartments and the service building (the last card); its window hires the service.</summary>
@@ -51,10 +53,10 @@ public abstract class StreetTest : GameTest
         Until(() => GameManager.Day == day + 1 && GameManager.GameState == EGameState.Management);
     }
 
-    /// <summary>A new run of the game, back in the sandbox builder from its save.</summary>
+    /// <summary>A new run of the game (its Random drawing otherwise), back in the sandbox builder from its save.</summary>
     protected static void ContinueBuilder()
     {
-        Restart();
+        Restart(seed: 2);
         Click("SandboxButton");
         Click("SandboxBuilderContinue");
         ToManagement("IntroSandboxStart");
@@ -63,7 +65,6 @@ public abstract class StreetTest : GameTest
 
 public class BuildingTests : StreetTest
 {
-
     [Fact]
     public void Job07_BuildingPlacement()
     {
@@ -97,19 +98,20 @@ public class BuildingTests : StreetTest
         StartSandbox("Builder");
         Click("newBuildingButton");
         Click("okButton");
-        // One selector a part (walls colour, roof colour, roof); a click on one of its options.
+        // One selector a part (walls colour, roof colour, roof, trees, trees colour); a click on one of its options.
         var selectors = Object.FindObjectsOfType<CustomizationOptionsSelector>();
-        Assert.Equal(new[] { "Walls colour", "Roof colour", "Roof" }, selectors.Select(s => Field<TMP_Text>(s, "_nameText").text));
+        Assert.Equal(new[] { "Walls colour", "Roof colour", "Roof", "Trees", "Trees colour" }, selectors.Select(s => Field<TMP_Text>(s, "_nameText").text));
         void Pick(int part, int option) => Click(Field<Toggle>(Field<List<CustomizationOptionButton>>(selectors[part], "_buttons")[option], "_toggle"));
         Pick(0, 2);
         Pick(1, 1);
         Pick(2, 2);
+        Pick(3, 1);
         Click("CustomizationEnd");
         PlayDay();
 
         ContinueBuilder();
         var building = StreetManager.Buildings.Single().CustomizableBuilding;
-        Assert.Equal((2, 1, 2), (building.GetFlag(ECustomizationFlag.ColorBase), building.GetFlag(ECustomizationFlag.ColorRoof), building.GetFlag(ECustomizationFlag.Roof)));
+        Assert.Equal((2, 1, 2, 1), (building.GetFlag(ECustomizationFlag.ColorBase), building.GetFlag(ECustomizationFlag.ColorRoof), building.GetFlag(ECustomizationFlag.Roof), building.GetFlag(ECustomizationFlag.Trees)));
     }
 
     [Fact]
@@ -144,10 +146,11 @@ public class BuildingTests : StreetTest
         var window = One<ServiceManagementWindow>();
         Assert.Equal("Recycling", Field<TMP_Text>(window, "_nameText").text);
         Click(Field<Toggle>(Find("ServiceWaste").GetComponent<ServiceToggle>(), "_toggle"));
-        Assert.Equal(("Street cleaners", "¥50"), (Field<TMP_Text>(window, "_nameText").text, Field<TMP_Text>(window, "_costText").text));
+        Assert.Equal(("Waste collection", "¥50"), (Field<TMP_Text>(window, "_nameText").text, Field<TMP_Text>(window, "_costText").text));
         Click("buyButton");
         Assert.Equal("¥99920", Text("moneyText"));
         Assert.True(Field<GameObject>(window, "_bought").activeSelf);
+        Assert.Null(GameObject.Find("buyButton")); // hired once only
         Click("ServiceWindowClose");
 
         // A trash dropped during the day is cleaned by the street cleaners, and pays.
@@ -171,5 +174,76 @@ public class BuildingTests : StreetTest
         Assert.Equal(("¥99930", "0"), (Text("moneyText"), Text("peopleText")));
         Assert.Equal(new[] { service }, StreetManager.Buildings);
         Assert.Equal(first, service.transform.position);
+    }
+
+    [Fact]
+    public void Requirements_AndCost_GateThePlacement()
+    {
+        StartSandbox("Builder");
+        MoneyManager.ChangeMoney(50 - MoneyManager.Money);
+        Click("newBuildingButton");
+        var ok = Find("okButton").GetComponent<Button>();
+        bool Red(string field) => Field<TMP_Text>(One<BuildingCard>(), field).color == UIParameters.ColorNegative;
+        Assert.True(ok.interactable); // apartments: free, no requirement
+        Click("SelectionRight");      // old people's house: 10 people needed, none yet
+        Assert.Equal(("10", true, false), (Card("_requirementPeopleText"), Red("_requirementPeopleText"), Red("_costText")));
+        Assert.False(ok.interactable);
+        Click("SelectionRight");
+        Click("SelectionRight");
+        Click("SelectionRight");      // onsen: ¥60 for ¥50 held (its 20 people also missing)
+        Assert.True(Red("_costText"));
+        Assert.False(ok.interactable);
+        Click(ok);
+        Assert.Empty(StreetManager.Buildings);
+        Click("SelectionRight");      // boba shop: ¥40
+        Assert.False(Red("_costText"));
+        Assert.True(ok.interactable);
+        Click(ok);
+        Click("CustomizationEnd");
+        Assert.Equal("¥10", Text("moneyText"));
+        Click("ShopRecipeWindowClose"); // opened on its own for the day's new shop
+
+        // An upgrade dearer than the money held is greyed out and shows no preview.
+        Click(Field<Button>(StreetManager.Buildings[0], "_upgradeSign"));
+        Assert.False(Find("button1").GetComponent<Button>().interactable);
+        EngineHost.PointerEnter(Find("button1"));
+        Assert.Equal(0, Shown(StreetManager.Buildings[0], ECustomizationFlag.Upgrade));
+    }
+
+    [Fact]
+    public void CustoService_RepaintsFromManagement()
+    {
+        HireService(EServiceName.Custo);
+        var house = StreetManager.Buildings[0];
+        Click(Field<Button>(house, "_customizeSign"));
+        var walls = Object.FindObjectsOfType<CustomizationOptionsSelector>()[0];
+        Click(Field<Toggle>(Field<List<CustomizationOptionButton>>(walls, "_buttons")[3], "_toggle"));
+        Assert.Equal((3, 1), (house.CustomizableBuilding.GetFlag(ECustomizationFlag.ColorBase), GameStatsManager.RepaintedCount));
+        Click("CustomizationEnd");
+        Assert.Equal(EGameState.Management, GameManager.GameState);
+        Assert.True(Find("newBuildingButton").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void ParkDiscountOfTheDay_OnTheCard_AndPaid()
+    {
+        StartSandbox("Planner");
+        // The saved day's news is the park discount (-20%): the next run of that day keeps it.
+        var path = System.IO.Path.Combine(SaveFolder, "RELEASEsandboxplannersavedata.json");
+        var save = JsonUtility.FromJson<MissionSaveData>(System.IO.File.ReadAllText(path));
+        save.DailyEventsManagerSaveData.EventName = "EventParkPriceDiscount";
+        System.IO.File.WriteAllText(path, JsonUtility.ToJson(save));
+        Restart();
+        Click("SandboxButton");
+        Click("SandboxPlannerContinue");
+        ToManagement("IntroSandboxStart");
+        Click("newBuildingButton");
+        Assert.False(Field<GameObject>(One<BuildingCard>(), "_discountObject").activeSelf); // apartments: no change
+        for (int i = 0; i < 3; i++) Click("SelectionRight");
+        Assert.Equal(("¥16", "-20%"), (Card("_costText"), Card("_discountText")));
+        Assert.True(Field<GameObject>(One<BuildingCard>(), "_discountObject").activeSelf);
+        Click("okButton");
+        Click("CustomizationEnd");
+        Assert.Equal("¥984", Text("moneyText"));
     }
 }
