@@ -8,7 +8,8 @@ static class SceneEnd
     public static void Build()
     {
         Basics();
-        Add<EndMenuMusicManager>(Go("EndMusic"));
+        var music = Get<AudioSource>(Add<EndMenuMusicManager>(Go("EndMusic")), "_audioSource");
+        (music.clip, music.loop) = (Clip("EndMusic"), true);
         var canvas = Go("Canvas");
         canvas.AddComponent<Canvas>();
         Dialogue(canvas);

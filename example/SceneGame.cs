@@ -283,7 +283,7 @@ static class SceneGame
         Anim(go);
         var management = Add<ManagementManager>(go, under: screen);
         Get<Button>(management, "_newBuildingButton").On(management.OnNewBuildingButtonClicked).Pad(EUIShortcut.Y).Tip("TOOLTIP_NEW_BUILDING");
-        Get<Button>(management, "_startDayButton").On(management.OnStartDayButtonClicked).Pad(EUIShortcut.Start);
+        Get<Button>(management, "_startDayButton").On(management.OnStartDayButtonClicked).Pad(EUIShortcut.X);
         UnityEngine.Events.UnityAction close = management.OnStopManagingBuildingClicked;
 
         var upgrade = Add<UpgradeWindow>(go, "UpgradeWindow");

@@ -28,7 +28,7 @@ public class DayTransitionManager : Singleton<DayTransitionManager>
 
         //Hint
         string hintKey;
-        if (MissionParameters.CurrentMissionName == EMissionName.Mission1 && GameManager.Day == 1)
+        if (MissionParameters.CurrentMissionName == EMissionName.Mission1 && GameManager.Day == 2)
         {
             hintKey = "HINT_CLICK_VILLAGERS";
         }

@@ -1,58 +1,296 @@
-using System;
-using System.Diagnostics;
+// The days of a mission as the player lives them: its start, the street by day, time speed, the daily report, news and
+// transition, and the HUD.
+using System.IO;
 using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.InputSystem;
 using Xunit;
-using Xunit.Abstractions;
 
-public class DayTests : GameTest
+/// <summary>What the day and flow tests do over and over: place a building, run a day, read a shown text or the save.</summary>
+public abstract class DayTest : GameTest
 {
-    readonly ITestOutputHelper _out;
-    public DayTests(ITestOutputHelper o) { _out = o; }
-
-    void Place(int card)
+    /// <summary>New building → the card'th card → OK → end of customization, closing the window a new shop opens.</summary>
+    protected static void Place(int card)
     {
         Click("newBuildingButton");
         for (int i = 0; i < card; i++) Click("SelectionRight");
         Click("okButton");
         Click("CustomizationEnd");
-        foreach (var n in new[] { "ShopRecipeWindowClose", "ShopSelectionWindowClose", "ServiceWindowClose" })
-            if (GameObject.Find(n) is GameObject close) Click(close);
+        foreach (var close in new[] { "ShopRecipeWindowClose", "ShopSelectionWindowClose", "ServiceWindowClose" })
+            if (GameObject.Find(close) is GameObject go) Click(go);
     }
 
-    void RunDay()
+    /// <summary>Start day, the tutorial (if any) read.</summary>
+    protected static void StartDay()
     {
         Click("startDayButton");
         SkipDialogue();
+    }
+
+    /// <summary>x4 (key 3) until every villager has left.</summary>
+    protected static void EndDay()
+    {
         EngineHost.PressKey(KeyCode.Alpha3);
-        Until(() => GameManager.GameState != EGameState.Daytime || WinAnimationManager.IsPlayingAnimation, 200);
+        Until(() => !DaytimeManager.IsDayOngoing, 300);
+    }
+
+    /// <summary>The report closed, through the transition, to the next management day.</summary>
+    protected static void NextDay()
+    {
+        int day = GameManager.Day;
+        Click("ReportEnd");
+        Until(() => GameManager.Day == day + 1 && GameManager.GameState == EGameState.Management);
+    }
+
+    protected static string Text(object owner, string field) => Field<TMP_Text>(owner, field).text;
+
+    protected static string Hud(string field) => Text(One<HUDManager>(), field);
+
+    protected static bool Shown(string name) => GameObject.Find(name) != null;
+
+    protected string SavePath(string file = "mission") => Path.Combine(SaveFolder, $"RELEASE{file}savedata.json");
+
+    protected MissionSaveData Save(string file = "mission") => JsonUtility.FromJson<MissionSaveData>(File.ReadAllText(SavePath(file)));
+
+    protected void WriteSave(MissionSaveData save, string file = "mission") => File.WriteAllText(SavePath(file), JsonUtility.ToJson(save));
+
+    /// <summary>The player won Mission 1 in an earlier run (progress in the global save).</summary>
+    protected static void Mission1WonBefore()
+    {
+        ProgressManager.SetMissionProgress(EMissionName.Mission1, true, false);
+        SaveManager.SaveGlobal();
+        Restart();
+    }
+}
+
+public class DayTests : DayTest
+{
+    [Fact]
+    public void Job06_MissionStart()
+    {
+        Mission1WonBefore();
+        Click("MissionsButton");
+        Click("Mission2Start");
+        Until(() => One<DialogueManager>() is DialogueManager d && Text(d, "_contentText") == "Welcome back!"); // first play: the intro dialogue
+        SkipDialogue();
+        Until(() => Shown("IntroPanel"));
+        Assert.Equal("Young and old", Text(One<IntroOutroManager>(), "_introNameText"));
+        Assert.Equal("¥150", Hud("_moneyText")); // Mission 2's default save
+        Click("IntroStart");
+
+        // The unlock popups one after the other, then the day's news.
+        var popup = One<PopupManager>();
+        foreach (var key in new[] { "OLD_PEOPLE", "SHOP_SELECTION", "BIKES", "DAILY_NEWS", "SERVICES" })
+        {
+            Assert.Equal(LocalizationManager.GetLocalizedString($"POPUP_UNLOCK_{key}_TITLE"), Text(popup, "_titleText"));
+            Click("PopupButton");
+        }
+        Assert.Equal(LocalizationManager.GetLocalizedString(DailyEventsManager.CurrentEvent.TitleKey), Text(popup, "_titleText"));
+        Click("PopupButton");
+        Assert.False(Shown("PopupPanel"));
+        Assert.Equal(EGameState.Management, GameManager.GameState);
+        Assert.Equal("1", Hud("_dayText"));
+
+        // Played already: Continue opens its save straight on the intro panel, without dialogue or unlock popups.
+        Restart();
+        Click("ContinueButton");
+        Until(() => SceneName == "GameScene");
+        Frames(2);
+        Assert.True(Shown("IntroPanel"));
+        Assert.False(DialogueManager.IsShowingDialogue);
+        Click("IntroStart");
+        Assert.Equal(LocalizationManager.GetLocalizedString(DailyEventsManager.CurrentEvent.TitleKey), Text(One<PopupManager>(), "_titleText"));
     }
 
     [Fact]
-    public void Explore()
+    public void Job14_Daytime()
     {
-        var sw = Stopwatch.StartNew();
+        StartSandbox("Builder");
+        Place(0); // young houses
+        Place(6); // ramen shop
+        int money = MoneyManager.Money;
+        StartDay();
+        Assert.Equal(10, VillagersManager.RemainingVillagersCount); // one villager per inhabitant
+
+        // A villager clicked shows what they think.
+        Until(() => One<Villager>() is Villager v && v.HasAppeared);
+        var villager = One<Villager>();
+        Click(villager);
+        var bubble = Field<GameObject>(villager.GetComponent<VillagerThinker>(), "_thoughtBubble");
+        Assert.True(bubble.activeSelf);
+        Assert.False(string.IsNullOrEmpty(Text(villager.GetComponent<VillagerThinker>(), "_thoughtText")));
+        Click("ThoughtQuit");
+        Assert.False(bubble.activeSelf);
+
+        EndDay();
+        Assert.Equal(0, VillagersManager.RemainingVillagersCount);
+        Assert.Equal(EGameState.DailyReport, GameManager.GameState); // a sandbox day is never won
+        var stats = DailyStatsManager.CompletedStats;
+        Assert.True(stats.Shops.ShopStats.Single().GetClientTypeStats(EClientType.Young).ClientsCount > 0);
+        Assert.True(stats.Activities.TrashTotal > 0);
+        Assert.Equal(money + stats.Shops.TotalShopSales, MoneyManager.Money);
+        Assert.True(MoneyManager.Money > money);
+    }
+
+    [Fact]
+    public void Job15_StreetLife()
+    {
+        var gamepad = InputSystem.AddDevice<UnityEngine.InputSystem.XInput.XInputController>();
+        StartSandbox("Builder");
+        One<PlayerInput>().SwitchControlScheme("Gamepad"); // rumbles are for gamepads
+        Place(0);
+        Place(3); // a park, for cats
+        Place(6);
+        StartDay();
+
+        void ClickOn<T>(int gain) where T : Component
+        {
+            Until(() => One<T>() != null, 60);
+            var fx = Field<Transform>(One<FXManager>(), "_canvasTransform").Cast<Transform>().ToList();
+            int money = MoneyManager.Money;
+            EngineHost.Click(One<T>().gameObject);
+            Assert.Equal("¥" + (money + gain), Hud("_moneyText"));
+            Assert.Contains(Field<Transform>(One<FXManager>(), "_canvasTransform").Cast<Transform>(), t => !fx.Contains(t));
+        }
+        ClickOn<HiddenObject>(GameParameters.MoneyPerTanuki);
+        Assert.True(gamepad.lowFrequencyMotorSpeed > 0);
+        ClickOn<Cat>(GameParameters.MoneyPerCat);
+        ClickOn<Trash>(GameParameters.MoneyPerTrash);
+        ClickOn<Bike>(GameParameters.MoneyPerBike);
+        Assert.Equal((1, 1, 1), (GameStatsManager.CatsClicked, GameStatsManager.TrashClicked, GameStatsManager.BikesClicked));
+        Until(() => One<Bird>() != null && One<Cloud>() != null && GameObject.Find("Leaf(Clone)") != null, 60);
+    }
+
+    [Fact]
+    public void Job16_TimeSpeed()
+    {
         StartMission(1);
-        _out.WriteLine($"{sw.ElapsedMilliseconds} state {GameManager.GameState} day {GameManager.Day} money {MoneyManager.Money} popup {GameObject.Find("PopupPanel") != null}");
-        Click("PopupButton");
-        Place(2);
-        RunDay();
-        _out.WriteLine($"{sw.ElapsedMilliseconds} state {GameManager.GameState} money {MoneyManager.Money} frames {Time.time}");
-        Click("ReportEnd");
-        Until(() => GameManager.GameState == EGameState.Management && GameManager.Day == 2);
-        _out.WriteLine($"{sw.ElapsedMilliseconds} day {GameManager.Day}");
-        Place(0); RunDay(); Click("ReportEnd"); Until(() => GameManager.GameState == EGameState.Management && GameManager.Day == 3);
-        _out.WriteLine($"{sw.ElapsedMilliseconds} day {GameManager.Day} frames {Time.time}");
-        Place(0); RunDay();
-        _out.WriteLine($"{sw.ElapsedMilliseconds} state {GameManager.GameState} win {WinAnimationManager.IsPlayingAnimation} frames {Time.time}");
-        Until(() => DialogueManager.IsShowingDialogue);
-        SkipDialogue();
-        Until(() => GameObject.Find("OutroWinPanel") != null);
-        _out.WriteLine($"{sw.ElapsedMilliseconds} main {ProgressManager.GetMissionProgressMain(EMissionName.Mission1)} opt {ProgressManager.GetMissionProgressOptional(EMissionName.Mission1)}");
-        Click("OutroWinMenu");
-        Until(() => SceneName == "MenuScene");
-        Frames(3);
+        Place(0);
+        StartDay();
+        var speed = One<SpeedButtonsController>();
+        Assert.True(Shown("SpeedButtons"));
+        foreach (var (toggle, scale) in new[] { ("_toggleSpeed2", 2f), ("_toggleSpeed3", 4f), ("_togglePause", 0f), ("_toggleSpeed1", 1f) })
+        {
+            Click(Field<UnityEngine.UI.Toggle>(speed, toggle));
+            Assert.Equal(scale, Time.timeScale);
+            Assert.Equal($"x{scale}", Hud("_speedText"));
+        }
+        foreach (var (key, scale) in new[] { (KeyCode.Alpha3, 4f), (KeyCode.Space, 0f), (KeyCode.Space, 1f), (KeyCode.Alpha2, 2f) })
+        {
+            EngineHost.PressKey(key);
+            Frames(1);
+            Assert.Equal(scale, Time.timeScale);
+        }
+
+        // The pause menu pauses the day and gives back its speed.
+        Click("SettingsButton");
+        Assert.Equal(0f, Time.timeScale);
+        Click("SettingsButton");
+        Assert.Equal(2f, Time.timeScale);
+
+        // The R shortcut speeds up and plays its click on a free source of the sounds pool.
+        Seconds(1f);
+        var sources = One<SoundsManager>().GetComponentsInChildren<SoundAudioSource>();
+        Assert.All(sources, s => Assert.True(s.IsAvailable));
+        One<PlayerInput>().Trigger("Player/ShortcutR", true);
+        Assert.Equal(4f, Time.timeScale);
+        Assert.Equal(sources.Length, One<SoundsManager>().GetComponentsInChildren<SoundAudioSource>().Length);
+        Assert.Single(sources, s => !s.IsAvailable && s.GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
+    public void Job18_DailyReport()
+    {
+        StartMission(1);
+        Place(0);
+        StartDay();
+        EndDay();
+        var report = One<ReportManager>();
+        Assert.True(Shown("ReportScreen") && Shown("OverallPanel"));
+        Click(Field<UnityEngine.UI.Toggle>(report, "_toggleShops"));
+        Assert.True(Shown("ShopsPanel") && !Shown("OverallPanel"));
+        Click(Field<UnityEngine.UI.Toggle>(report, "_toggleSatisfaction"));
+        Assert.True(Shown("SatisfactionPanel") && !Shown("ShopsPanel"));
+        Click(Field<UnityEngine.UI.Toggle>(report, "_toggleOverall"));
+        Assert.True(Shown("OverallPanel") && !Shown("SatisfactionPanel"));
+        NextDay();
+        Assert.False(Shown("ReportScreen"));
+    }
+
+    [Fact]
+    public void Job19_DailyEvents()
+    {
+        Mission1WonBefore();
         Click("MissionsButton");
-        _out.WriteLine($"{sw.ElapsedMilliseconds} m2 {GameObject.Find("Mission2Start") != null} m3 {GameObject.Find("Mission3Start") != null}");
+        Click("Mission2Start");
+        ToManagement("IntroStart");
+        while (Shown("PopupPanel")) Click("PopupButton");
+        Place(0);
+        StartDay();
+        EndDay();
+        int money = MoneyManager.Money;
+        NextDay();
+
+        // Day 2's news is Mission 2's money gift: shown, and paid.
+        Assert.Equal("A gift from the town", Text(One<PopupManager>(), "_titleText"));
+        Click("PopupButton");
+        Assert.Equal($"¥{money + 50}", Hud("_moneyText"));
+        Click("DailyNewsButton");
+        Assert.True(Shown("DailyNewsPanel"));
+        Assert.Equal("A gift from the town", Text(One<DailyNewsPanel>(), "_titleText"));
+        Assert.Equal("2", Text(One<DailyNewsPanel>(), "_dayText"));
+    }
+
+    [Fact]
+    public void Job20_DayTransition()
+    {
+        StartMission(1);
+        Place(0);
+        StartDay();
+        EndDay();
+        Click("ReportEnd");
+        var transition = One<DayTransitionManager>();
+        Assert.Equal("2", Text(transition, "_textDay"));
+        Assert.Equal(LocalizationManager.GetLocalizedString("HINT_CLICK_VILLAGERS"), Text(transition, "_textHint")); // Mission 1's first night
+        Assert.Equal(1, Save().GameManagerSaveData.Day); // the screen covers the street before the new day starts
+        Until(() => GameManager.GameState == EGameState.Management);
+        Assert.Equal("2", Hud("_dayText"));
+        Assert.Equal(2, Save().GameManagerSaveData.Day);
+        Assert.Equal(10, Save().StreetManagerSaveData.GetPeopleCount(EClientType.Young));
+        Assert.True(Field<UnityEngine.UI.Button>(One<ManagementManager>(), "_newBuildingButton").interactable);
+    }
+
+    [Fact]
+    public void Job24_Hud()
+    {
+        StartMission(1);
+        Assert.Equal(("¥100", "0", "0", "1", "6:00 AM"), (Hud("_moneyText"), Hud("_peopleText"), Hud("_beautyText"), Hud("_dayText"), Hud("_timeText")));
+        Assert.Equal(LocalizationManager.GetLocalizedString("GAME_STATE_MANAGEMENT_MISSION1"), Hud("_gameStateText"));
+        Assert.True(Shown("ObjectivesButton") && !Shown("ReportButton") && !Shown("DailyNewsButton"));
+        Place(0);
+        Assert.Equal("10", Hud("_peopleText"));
+
+        // Tooltips while the pointer is over a readout.
+        EngineHost.PointerEnter(Field<TMP_Text>(One<HUDManager>(), "_moneyText").gameObject);
+        Frames(1);
+        Assert.Equal("Money", Text(One<TooltipManager>(), "_tooltipText"));
+        var tooltip = Field<GameObject>(One<TooltipManager>(), "_tooltipObject");
+        Assert.True(tooltip.activeInHierarchy);
+        EngineHost.PointerExit(Field<TMP_Text>(One<HUDManager>(), "_moneyText").gameObject);
+        Assert.False(tooltip.activeInHierarchy);
+
+        // Top-right panels: objectives with their progress.
+        Click("ObjectivesButton");
+        Assert.True(Field<ObjectivesPanel>(One<HUDManager>(), "_objectivesPanel").IsOpened);
+        Assert.Contains("10 / 20", One<ObjectivesPanel>().GetComponentsInChildren<TMP_Text>().Select(t => t.text));
+
+        StartDay();
+        Assert.Equal(LocalizationManager.GetLocalizedString("GAME_STATE_DAYTIME"), Hud("_gameStateText"));
+        Seconds(10f);
+        Assert.NotEqual("8:00 AM", Hud("_timeText"));
+        EndDay();
+        NextDay();
+        Assert.True(Shown("ReportButton")); // from day 2
     }
 }

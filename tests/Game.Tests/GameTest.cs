@@ -32,12 +32,15 @@ public abstract class GameTest : IDisposable
         Directory.Delete(SaveFolder, true);
     }
 
-    /// <summary>The game's static fields as a new process has them, before any test ran the game.</summary>
-    static readonly (FieldInfo Field, object Value)[] FirstStatics = typeof(GameManager).Assembly.GetTypes()
+    static readonly FieldInfo[] Statics = typeof(GameManager).Assembly.GetTypes()
         .Where(t => !t.ContainsGenericParameters)
         .SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly); })
-        .Where(f => !f.IsLiteral && !f.IsInitOnly)
-        .Select(f => (f, f.GetValue(null))).ToArray();
+        .Where(f => !f.IsLiteral).ToArray();
+
+    /// <summary>The game's static fields as a new process has them, before any test ran the game (its read-only
+    /// collections all start empty).</summary>
+    static readonly (FieldInfo Field, object Value)[] FirstStatics = Statics.Where(f => !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
+    static readonly FieldInfo[] StaticCollections = Statics.Where(f => f.IsInitOnly && f.GetValue(null) is ICollection).ToArray();
 
     /// <summary>A new run of the game on the same save folder: the engine and the game's static state are
     /// forgotten, as when the process ends, then the start opens the menu.</summary>
@@ -46,6 +49,8 @@ public abstract class GameTest : IDisposable
         EngineHost.Reset();
         foreach (var (field, value) in FirstStatics)
             field.SetValue(null, value is Array array ? array.Clone() : value is ICollection ? Activator.CreateInstance(value.GetType(), value) : value);
+        foreach (var field in StaticCollections)
+            field.FieldType.GetMethod("Clear", Type.EmptyTypes).Invoke(field.GetValue(null), null);
         UnityEngine.Random.InitState(seed);
         Host.Start();
         Frames(3);

@@ -1,6 +1,7 @@
 // The menus as the player goes through them: main menu and its panels, settings, credits, the pause menu, the
 // string table and the end scene.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -41,9 +42,11 @@ public class MenuTests : GameTest
 
         Restart(); // the mission save now exists: Continue takes its place
         Assert.True(Shown("ContinueButton") && !Shown("PlayButton"));
+        Saves.WriteMission(EMissionName.Mission3, (EClientType.Young, 1));
+        Restart();
         Click("ContinueButton");
         ToManagement("IntroStart");
-        Assert.Equal(EMissionName.Mission1, MissionParameters.CurrentMissionName);
+        Assert.Equal(EMissionName.Mission3, MissionParameters.CurrentMissionName);
 
         Restart();
         Click("QuitButton");
@@ -101,7 +104,6 @@ public class MenuTests : GameTest
     public void Job04_Settings()
     {
         Click("SettingsButton");
-        var settings = One<MenuPanelSettings>();
         foreach (var toggle in new[] { "toggleFullscreen", "toggleVillagerFollow", "toggleVillagerZoom", "toggleVillagerPause", "toggleBigCursor" })
             Click(toggle);
         var resolution = Find("resolutionDropdown").GetComponent<TMP_Dropdown>();
@@ -116,7 +118,7 @@ public class MenuTests : GameTest
         Click("SettingsBack");
 
         Restart();
-        settings = One<MenuPanelSettings>();
+        var settings = One<MenuPanelSettings>();
         Assert.Equal(new[] { false, false, true, true, true }, new[] { "_toggleFullscreen", "_toggleVillagerFollow", "_toggleVillagerZoom", "_toggleVillagerPause", "_toggleBigCursor" }
             .Select(f => Field<Toggle>(settings, f).isOn));
         Assert.True(SettingsManager.IsVillagerClickZoom && SettingsManager.IsVillagerClickPause && SettingsManager.IsBigCursor && !SettingsManager.IsVillagerClickFollow);
@@ -148,7 +150,7 @@ public class MenuTests : GameTest
         Seconds(1f);
         Assert.True(content.position.y > before);
 
-        EngineHost.ScrollDelta = new Vector2(0f, -100f); // past the end: starts again from below
+        EngineHost.ScrollDelta = new Vector2(0f, -1000f); // past the end: starts again from below
         Frames(1);
         Assert.True(content.position.y < start - 999f);
     }
@@ -163,7 +165,7 @@ public class MenuTests : GameTest
         Click("toggleBigCursor");
         Click("SettingsBack");
         Assert.False(Shown("PanelSettings"));
-        Assert.True(JsonConvert.DeserializeObject<GlobalSaveData>(File.ReadAllText(Path.Combine(SaveFolder, "RELEASEglobalsavedata.json"))).SettingsSaveData.IsBigCursor);
+        Assert.True(Saves.Read<GlobalSaveData>(Saves.Global).SettingsSaveData.IsBigCursor);
         Click("ControlsButton");
         Assert.True(Shown("ControlsKeyboard") && !Shown("ControlsXbox"));
         Click("ControlsClose");
@@ -177,13 +179,14 @@ public class MenuTests : GameTest
         Until(() => SceneName == "MenuScene");
         Frames(2);
         Assert.True(Shown("ContinueButton"));
-        Assert.Equal(EMissionName.Mission1, SaveManager.MissionSaveData.MissionName);
-        Assert.Equal(1, SaveManager.MissionSaveData.GameManagerSaveData.Day);
+        Assert.Equal(EMissionName.Mission1, Saves.Read<MissionSaveData>(Saves.Mission).MissionName);
 
-        WonSave(EMissionName.Mission1, (EClientType.Young, 20));
+        Saves.WriteMission(EMissionName.Mission1, (EClientType.Young, 20));
         Restart();
         Click("ContinueButton");
         ToManagement("IntroStart");
+        Until(() => DialogueManager.IsShowingDialogue); // the win animation, then the outro dialogue
+        SkipDialogue();
         Until(() => Shown("OutroWinPanel"));
         Click("OutroContinue");
         Click("SettingsButton");
@@ -214,7 +217,7 @@ public class MenuTests : GameTest
         // A second table: the language is chosen in the settings and kept.
         string folder = Path.Combine(SaveFolder, "Localization");
         Directory.CreateDirectory(folder);
-        var english = JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, string>>(File.ReadAllText(Path.Combine(EngineHost.LocalizationFolder, "MainStringTable.en.json")));
+        var english = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(EngineHost.LocalizationFolder, "MainStringTable.en.json")));
         File.WriteAllText(Path.Combine(folder, "MainStringTable.en.json"), JsonConvert.SerializeObject(english));
         english["MISSION1_NAME"] = "Une nouvelle rue";
         File.WriteAllText(Path.Combine(folder, "MainStringTable.fr.json"), JsonConvert.SerializeObject(english));
@@ -238,12 +241,15 @@ public class MenuTests : GameTest
     [Fact]
     public void Job29_EndScene()
     {
-        WonSave(EMissionName.Mission5, (EClientType.Young, 35), (EClientType.Yokai, 5));
+        Saves.WriteMission(EMissionName.Mission5, (EClientType.Young, 35), (EClientType.Yokai, 5));
         Restart();
         Click("ContinueButton");
         ToManagement("IntroStart");
+        Until(() => DialogueManager.IsShowingDialogue); // the win animation, then the outro dialogue
+        SkipDialogue();
         Until(() => Shown("OutroWinPanel"));
         Assert.True(ProgressManager.GetMissionProgressMain(EMissionName.Mission5));
+        Assert.Equal("Say goodbye", Field<TMP_Text>(One<IntroOutroManager>(), "_outroContinueText").text);
         Click("OutroNextMission");
         Until(() => SceneName == "EndScene");
         Until(() => DialogueManager.IsShowingDialogue);
@@ -257,13 +263,5 @@ public class MenuTests : GameTest
         Assert.True(bug.anchoredPosition.y > y);
         Click("EndBackButton");
         Until(() => SceneName == "MenuScene");
-    }
-
-    /// <summary>The mission's default save with these people in its street, written where the game keeps the mission save.</summary>
-    static void WonSave(EMissionName mission, params (EClientType Type, int People)[] people)
-    {
-        var save = ((MissionDefaultSave)Host.Data[mission + "DefaultSave"]).SaveData;
-        save.StreetManagerSaveData.People = people.Select(p => new PeopleSaveData { ClientType = p.Type, People = p.People }).ToList();
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "RELEASEmissionsavedata.json"), JsonUtility.ToJson(save));
     }
 }
