@@ -13,19 +13,6 @@ public abstract class StreetTest : GameTest
     /// <summary>A text of the card shown in the building selection.</summary>
     protected static string Card(string field) => Field<TMP_Text>(One<BuildingCard>(), field).text;
 
-    /// <summary>New building → the card shown (right arrow clicks to pick it, left ones if negative) → OK → the
-    /// customization's end, back in management (closing the window the day's first shop or service building opens).</summary>
-    protected static void Place(int rightClicks)
-    {
-        Click("newBuildingButton");
-        for (int i = 0; i < System.Math.Abs(rightClicks); i++) Click(rightClicks > 0 ? "SelectionRight" : "SelectionLeft");
-        Click("okButton");
-        Click("CustomizationEnd");
-        Assert.Equal(EGameState.Management, GameManager.GameState);
-        foreach (var window in new[] { "ShopRecipeWindowClose", "ShopSelectionWindowClose", "ServiceWindowClose" })
-            if (GameObject.Find(window) != null) Click(window);
-    }
-
     /// <summary>Sandbox builder with apartments and the service building (the last card); its window hires the service.</summary>
     protected static void HireService(EServiceName service)
     {
@@ -41,17 +28,6 @@ public abstract class StreetTest : GameTest
     /// <summary>The option a building shows of a customization flag (its animator's integer of that name).</summary>
     protected static float Shown(Building building, ECustomizationFlag flag) =>
         Field<Dictionary<string, float>>(Field<Animator>(building.CustomizableBuilding, "_animator"), "_parameters").GetValueOrDefault(flag.ToString());
-
-    /// <summary>Start day at x4 → the daily report → its end → the next management day (the mission is saved then).</summary>
-    protected static void PlayDay()
-    {
-        int day = GameManager.Day;
-        Click("startDayButton");
-        Click("toggleSpeed3");
-        Until(() => GameManager.GameState == EGameState.DailyReport, 120f);
-        Click("ReportEnd");
-        Until(() => GameManager.Day == day + 1 && GameManager.GameState == EGameState.Management);
-    }
 
     /// <summary>A new run of the game (its Random drawing otherwise), back in the sandbox builder from its save.</summary>
     protected static void ContinueBuilder()

@@ -10,44 +10,7 @@ using Xunit;
 /// <summary>What the day and flow tests do over and over: place a building, run a day, read a shown text or the save.</summary>
 public abstract class DayTest : GameTest
 {
-    /// <summary>New building → the card'th card → OK → end of customization, closing the window a new shop opens.</summary>
-    protected static void Place(int card)
-    {
-        Click("newBuildingButton");
-        for (int i = 0; i < card; i++) Click("SelectionRight");
-        Click("okButton");
-        Click("CustomizationEnd");
-        foreach (var close in new[] { "ShopRecipeWindowClose", "ShopSelectionWindowClose", "ServiceWindowClose" })
-            if (GameObject.Find(close) is GameObject go) Click(go);
-    }
-
-    /// <summary>Start day, the tutorial (if any) read.</summary>
-    protected static void StartDay()
-    {
-        Click("startDayButton");
-        SkipDialogue();
-    }
-
-    /// <summary>x4 (key 3) until every villager has left.</summary>
-    protected static void EndDay()
-    {
-        EngineHost.PressKey(KeyCode.Alpha3);
-        Until(() => !DaytimeManager.IsDayOngoing, 300);
-    }
-
-    /// <summary>The report closed, through the transition, to the next management day.</summary>
-    protected static void NextDay()
-    {
-        int day = GameManager.Day;
-        Click("ReportEnd");
-        Until(() => GameManager.Day == day + 1 && GameManager.GameState == EGameState.Management);
-    }
-
-    protected static string Text(object owner, string field) => Field<TMP_Text>(owner, field).text;
-
     protected static string Hud(string field) => Text(One<HUDManager>(), field);
-
-    protected static bool Shown(string name) => GameObject.Find(name) != null;
 
     protected string SavePath(string file = "mission") => Path.Combine(SaveFolder, $"RELEASE{file}savedata.json");
 

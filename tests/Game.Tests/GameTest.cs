@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Steamworks;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -90,6 +91,10 @@ public abstract class GameTest : IDisposable
 
     protected static T One<T>() where T : Object => Object.FindObjectOfType<T>();
 
+    protected static bool Shown(string name) => GameObject.Find(name) != null;
+
+    protected static string Text(object owner, string field) => Field<TMP_Text>(owner, field).text;
+
     protected static T Field<T>(object owner, string name) => Host.Get<T>(owner, name);
 
     protected static string SceneName => SceneManager.GetActiveScene().name;
@@ -120,6 +125,49 @@ public abstract class GameTest : IDisposable
         Until(() => GameObject.Find(introButton) != null);
         Click(introButton);
         Until(() => GameManager.GameState == EGameState.Management);
+    }
+
+    /// <summary>New building → the card shown after that many right arrow clicks (left ones if negative) → OK → the
+    /// customization's end, closing the window that the day's first shop or service building opens.</summary>
+    protected static void Place(int rightClicks = 0)
+    {
+        Click("newBuildingButton");
+        for (int i = 0; i < Math.Abs(rightClicks); i++) Click(rightClicks > 0 ? "SelectionRight" : "SelectionLeft");
+        Click("okButton");
+        Click("CustomizationEnd");
+        foreach (var window in new[] { "ShopRecipeWindowClose", "ShopSelectionWindowClose", "ServiceWindowClose" })
+            if (GameObject.Find(window) is GameObject go) Click(go);
+    }
+
+    /// <summary>Start day, the tutorial (if any) read.</summary>
+    protected static void StartDay()
+    {
+        Click("startDayButton");
+        SkipDialogue();
+    }
+
+    /// <summary>x4 (key 3) until every villager has left.</summary>
+    protected static void EndDay()
+    {
+        EngineHost.PressKey(KeyCode.Alpha3);
+        Until(() => !DaytimeManager.IsDayOngoing, 300);
+    }
+
+    /// <summary>The report closed, through the transition, to the next management day (the mission is saved then).</summary>
+    protected static void NextDay()
+    {
+        int day = GameManager.Day;
+        Click("ReportEnd");
+        Until(() => GameManager.Day == day + 1 && GameManager.GameState == EGameState.Management);
+    }
+
+    /// <summary>A whole day: started, played at x4 to the daily report, then the next management day.</summary>
+    protected static void PlayDay()
+    {
+        StartDay();
+        EndDay();
+        Until(() => GameManager.GameState == EGameState.DailyReport);
+        NextDay();
     }
 
     /// <summary>Clicks until the dialogue on screen has ended, as the player reads on.</summary>

@@ -15,8 +15,6 @@ public class MenuTests : GameTest
 {
     static bool Interactable(string name) => Find(name).GetComponent<Selectable>().interactable;
 
-    static bool Shown(string name) => GameObject.Find(name) != null;
-
     static string Title(int mission) => Field<TMP_Text>(Find("Mission" + mission).GetComponent<MissionLaunchWindow>(), "_textTitle").text;
 
     [Fact]

@@ -25,36 +25,14 @@ static class Saves
 
 public class SaveTests : GameTest
 {
-    static bool Shown(string name) => GameObject.Find(name) != null;
-
     static bool Achieved(EAchievementName name) => SteamUserStats.GetAchievement(name.ToString(), out bool achieved) && achieved;
-
-    /// <summary>New building → the first card → OK → end of its customization.</summary>
-    static void PlaceFirstCard()
-    {
-        Click("newBuildingButton");
-        Click("okButton");
-        Click("CustomizationEnd");
-    }
-
-    /// <summary>Start day → x4 → the daily report → its end → the next management day, when the save is written.</summary>
-    static void PlayDay()
-    {
-        int day = GameManager.Day;
-        Click("startDayButton");
-        SkipDialogue();
-        Click("toggleSpeed3");
-        Until(() => GameManager.GameState == EGameState.DailyReport, 120f);
-        Click("ReportEnd");
-        Until(() => GameManager.Day == day + 1 && GameManager.GameState == EGameState.Management);
-    }
 
     [Fact]
     public void Job22_Saves()
     {
         StartMission(1);
         Click("PopupButton");
-        PlaceFirstCard();
+        Place();
         PlayDay();
         var mission = Saves.Read<MissionSaveData>(Saves.Mission);
         Assert.Equal((EMissionName.Mission1, 2, 1, MoneyManager.Money), (mission.MissionName, mission.GameManagerSaveData.Day,
@@ -74,8 +52,8 @@ public class SaveTests : GameTest
 
         Restart();
         StartSandbox("Builder");
-        PlaceFirstCard();
-        PlaceFirstCard(); // the sandbox builder places as many as it likes
+        Place();
+        Place(); // the sandbox builder places as many as it likes
         PlayDay();
         int money = MoneyManager.Money;
         Restart();
@@ -91,7 +69,7 @@ public class SaveTests : GameTest
         SteamUserStats.SetStat("stat_trash", 300); // from earlier plays: Steam keeps the stats
         Restart();
         StartSandbox("Builder");
-        PlaceFirstCard();
+        Place();
         Click("startDayButton");
         Until(() => One<Trash>() != null);
         Assert.False(Achieved(EAchievementName.ACHIEVEMENT_TRASH));

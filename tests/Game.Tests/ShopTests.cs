@@ -8,8 +8,6 @@ using Xunit;
 public class ShopTests : StreetTest
 {
     /// <summary>The text of a window part's text field.</summary>
-    static string TextOf(Component owner, string field) => Field<TMP_Text>(owner, field).text;
-
     [Fact]
     public void Job10_RecipeShop()
     {
@@ -18,13 +16,13 @@ public class ShopTests : StreetTest
         var shop = (ShopRecipe)StreetManager.Buildings[2].Shop;
         Click(Field<Button>(shop.Building, "_manageSign"));
         var window = One<ShopRecipeManagementWindow>();
-        Assert.Equal("Customize your bubble tea", TextOf(window, "_productNameText"));
-        Assert.Equal(("¥4", "¥9", "¥5"), (TextOf(window, "_costText"), TextOf(window, "_priceText"), TextOf(window, "_profitText")));
+        Assert.Equal("Customize your bubble tea", Text(window, "_productNameText"));
+        Assert.Equal(("¥4", "¥9", "¥5"), (Text(window, "_costText"), Text(window, "_priceText"), Text(window, "_profitText")));
         var rows = Object.FindObjectsOfType<IngredientSelector>();
         Click(Field<Button>(rows[0], "_plusButton"));
         Click(Field<Button>(rows[1], "_plusButton"));
         Click(Field<Button>(window, "_plusButton"));
-        Assert.Equal(("2", "¥6", "¥12", "¥6"), (TextOf(rows[0], "_valueText"), TextOf(window, "_costText"), TextOf(window, "_priceText"), TextOf(window, "_profitText")));
+        Assert.Equal(("2", "¥6", "¥12", "¥6"), (Text(rows[0], "_valueText"), Text(window, "_costText"), Text(window, "_priceText"), Text(window, "_profitText")));
         Click("ShopNameEdit");
         var input = Field<TMP_InputField>(One<ShopNameDisplay>(), "_inputField");
         input.text = "Tea Time";
@@ -42,15 +40,15 @@ public class ShopTests : StreetTest
         Assert.True(rows.Sum(r => Field<Transform>(r, "_perfectIndicatorsHolder").childCount) > 0);
         // With the recipe service the clients' thoughts about this shop are kept and shown.
         var thoughts = Find("HintAndThoughts").GetComponent<HintAndThoughtsDisplay>();
-        Assert.Contains(TextOf(thoughts, "_nameText"), DailyStatsManager.CompletedStats.GetSavedThoughts(shop.UniqueId).Select(t => t.VillagerName));
-        Assert.NotEmpty(TextOf(thoughts, "_thoughtText"));
+        Assert.Contains(Text(thoughts, "_nameText"), DailyStatsManager.CompletedStats.GetSavedThoughts(shop.UniqueId).Select(t => t.VillagerName));
+        Assert.NotEmpty(Text(thoughts, "_thoughtText"));
 
         ContinueBuilder();
         Click(Field<Button>(StreetManager.Buildings[2], "_manageSign"));
         (window, rows) = (One<ShopRecipeManagementWindow>(), Object.FindObjectsOfType<IngredientSelector>());
         Assert.Equal("Tea Time", Field<TMP_InputField>(One<ShopNameDisplay>(), "_inputField").text);
-        Assert.Equal(("2", "2", "1"), (TextOf(rows[0], "_valueText"), TextOf(rows[1], "_valueText"), TextOf(rows[2], "_valueText")));
-        Assert.Equal(("¥12", "¥6"), (TextOf(window, "_priceText"), TextOf(window, "_profitText")));
+        Assert.Equal(("2", "2", "1"), (Text(rows[0], "_valueText"), Text(rows[1], "_valueText"), Text(rows[2], "_valueText")));
+        Assert.Equal(("¥12", "¥6"), (Text(window, "_priceText"), Text(window, "_profitText")));
     }
 
     [Fact]
@@ -64,7 +62,7 @@ public class ShopTests : StreetTest
         Click(Field<Button>(konbini.Building, "_manageSign"));
         ArticleSelector[] rows = Object.FindObjectsOfType<ArticleSelector>();
         ArticleSlot[] slots = Object.FindObjectsOfType<ArticleSlot>();
-        string Slots() => string.Join(",", slots.Select(s => Field<GameObject>(s, "_filled").activeSelf ? TextOf(s, "_nameText") + TextOf(s, "_priceText") : "-"));
+        string Slots() => string.Join(",", slots.Select(s => Field<GameObject>(s, "_filled").activeSelf ? Text(s, "_nameText") + Text(s, "_priceText") : "-"));
         Assert.Equal("Coffee¥4,Corn dog¥4,Cup noodles¥4", Slots());
         // Three articles at most: the fourth's plus is greyed out until one is unselected.
         Assert.False(Field<Button>(rows[4], "_buttonPlus").interactable);
@@ -73,7 +71,7 @@ public class ShopTests : StreetTest
         Click(Field<Button>(rows[4], "_buttonPlus"));
         Click(Field<Button>(slots[2], "_plusButton"));
         Assert.Equal("Corn dog¥4,Cup noodles¥4,Onigiri¥5", Slots());
-        Assert.Equal("¥3", TextOf(slots[2], "_profitText"));
+        Assert.Equal("¥3", Text(slots[2], "_profitText"));
         Click("ShopSelectionWindowClose");
 
         // The day's sales at both shops: money per client type, in the shops' money and the player's.
@@ -181,7 +179,7 @@ public class ShopTests : StreetTest
         Click(Field<Button>(shop.Building, "_manageSign"));
         var slot = Object.FindObjectsOfType<ArticleSlot>()[0];
         for (int i = 0; i < 20; i++) Click(Field<Button>(slot, "_plusButton"));
-        Assert.Equal(("¥21", "¥19"), (TextOf(slot, "_priceText"), TextOf(slot, "_profitText")));
+        Assert.Equal(("¥21", "¥19"), (Text(slot, "_priceText"), Text(slot, "_profitText")));
     }
 
     [Fact]
