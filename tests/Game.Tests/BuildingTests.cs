@@ -49,6 +49,10 @@ public class BuildingTests : StreetTest
         Click("newBuildingButton");
         Assert.Equal("Apartments", Card("_nameText"));
         Assert.Equal("FREE", Card("_costText"));
+        var cards = new HashSet<string>();
+        for (int i = 0; i < 12; i++, Click("SelectionRight")) cards.Add(Card("_nameText"));
+        Assert.Equal(System.Enum.GetValues<EBuildingType>().Length, cards.Count); // the sandbox offers every building
+        Assert.Equal("Apartments", Card("_nameText"));
         Click("okButton");
         Click("CustomizationEnd");
         Assert.Equal("10", Text("peopleText"));
