@@ -127,8 +127,8 @@ public class IntroOutroManager : Singleton<IntroOutroManager>
     }
 
     /// <summary>
-    /// Continue on the outro that a won mission's save opens on starts the first day; after an outro
-    /// during daytime it moves on to the daily report; any other state only closes the panels.
+    /// Continue after an intro starts the first day; after an outro during daytime it moves on to
+    /// the daily report; any other state only closes the panels.
     /// </summary>
     public void OnContinueButtonClicked()
     {
