@@ -173,6 +173,9 @@ static class SceneGame
         };
         Set(Add<CustomizableBuilding>(go), "_customizationParts", parts);
         Add<ExtraActivityPoint>(Go("ActivityPoint", go, center + 2f * Front));
+        var pusher = Go("TrashPusher", go, center + Front); // trash dropped at the door is moved aside
+        (pusher.layer, pusher.AddComponent<CircleCollider2D>().radius) = (LayerMask.NameToLayer("Ignore Raycast"), 0.3f);
+        Set(Add<TrashPusher>(pusher), "_fallbackPositions", new[] { -0.8f, 0.8f }.Select(x => Go("TrashSpot", go, center + Front + x * Along).transform).ToArray());
         if (data is ShopData shop)
         {
             Set(data is ShopRecipeData ? (Shop)Add<ShopRecipe>(go) : Add<ShopSelection>(go), "_data", shop);
