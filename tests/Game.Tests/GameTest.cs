@@ -19,8 +19,13 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
+    /// <summary>What the game logs (the engine logs an exception thrown in a frame and goes on, as Unity does).</summary>
+    protected readonly StringWriter Log = new StringWriter();
+    readonly TextWriter _standardError = Console.Error;
+
     protected GameTest()
     {
+        Console.SetError(Log);
         Directory.CreateDirectory(SaveFolder);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", SaveFolder);
         SteamUserStats.ResetAllStats(true);
@@ -31,6 +36,8 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Reset();
         Directory.Delete(SaveFolder, true);
+        Console.SetError(_standardError);
+        Assert.DoesNotContain("Exception: ", Log.ToString());
     }
 
     static readonly FieldInfo[] Statics = typeof(GameManager).Assembly.GetTypes()
