@@ -15,6 +15,18 @@ public class MenuTests : GameTest
 {
     static bool Interactable(string name) => Find(name).GetComponent<Selectable>().interactable;
 
+    /// <summary>A mission save whose street meets the objectives, continued in a new run: won on its first day, to the outro.</summary>
+    static void WinSavedMission(EMissionName mission, params (EClientType, int)[] people)
+    {
+        Saves.WriteMission(mission, people);
+        Restart();
+        Click("ContinueButton");
+        ToManagement("IntroStart");
+        Until(() => DialogueManager.IsShowingDialogue); // the win animation, then the outro dialogue
+        SkipDialogue();
+        Until(() => Shown("OutroWinPanel"));
+    }
+
     static string Title(int mission) => Field<TMP_Text>(Find("Mission" + mission).GetComponent<MissionLaunchWindow>(), "_textTitle").text;
 
     [Fact]
@@ -179,13 +191,7 @@ public class MenuTests : GameTest
         Assert.True(Shown("ContinueButton"));
         Assert.Equal(EMissionName.Mission1, Saves.Read<MissionSaveData>(Saves.Mission).MissionName);
 
-        Saves.WriteMission(EMissionName.Mission1, (EClientType.Young, 20));
-        Restart();
-        Click("ContinueButton");
-        ToManagement("IntroStart");
-        Until(() => DialogueManager.IsShowingDialogue); // the win animation, then the outro dialogue
-        SkipDialogue();
-        Until(() => Shown("OutroWinPanel"));
+        WinSavedMission(EMissionName.Mission1, (EClientType.Young, 20));
         Click("OutroContinue");
         Click("SettingsButton");
         Assert.Equal("Next mission", Field<TMP_Text>(One<MiniMenuPanel>(), "_nextMissionText").text);
@@ -239,13 +245,7 @@ public class MenuTests : GameTest
     [Fact]
     public void Job29_EndScene()
     {
-        Saves.WriteMission(EMissionName.Mission5, (EClientType.Young, 35), (EClientType.Yokai, 5));
-        Restart();
-        Click("ContinueButton");
-        ToManagement("IntroStart");
-        Until(() => DialogueManager.IsShowingDialogue); // the win animation, then the outro dialogue
-        SkipDialogue();
-        Until(() => Shown("OutroWinPanel"));
+        WinSavedMission(EMissionName.Mission5, (EClientType.Young, 35), (EClientType.Yokai, 5));
         Assert.True(ProgressManager.GetMissionProgressMain(EMissionName.Mission5));
         Assert.Equal("Say goodbye", Field<TMP_Text>(One<IntroOutroManager>(), "_outroContinueText").text);
         Click("OutroNextMission");
