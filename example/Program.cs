@@ -5,12 +5,17 @@ using System.Collections.Generic;
 using System.IO;
 using Example;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 
 public static class Host
 {
     /// <summary>The data assets read from the output's Data folder, by asset name (the last Start's).</summary>
     public static Dictionary<string, ScriptableObject> Data { get; private set; }
+
+    /// <summary>The project's two audio mixers (music, sounds), one asset each shared by every scene's settings panel.</summary>
+    public static AudioMixer MusicMixer { get; private set; }
+    public static AudioMixer SoundMixer { get; private set; }
 
     /// <summary>Loads the data, registers the three scenes and opens the menu (call EngineHost.Reset() first for a
     /// fresh start).</summary>
@@ -19,6 +24,8 @@ public static class Host
         EngineHost.LocalizationFolder = Path.Combine(AppContext.BaseDirectory, "Localization");
         EngineHost.MousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f); // the pointer rests mid-screen
         Data = DataLoader.LoadAll(Path.Combine(AppContext.BaseDirectory, "Data"));
+        MusicMixer = ScriptableObject.CreateInstance<AudioMixer>();
+        SoundMixer = ScriptableObject.CreateInstance<AudioMixer>();
         SceneManager.RegisterScene(SceneTransitionManager.SCENE_MENU, SceneMenu.Build);
         SceneManager.RegisterScene(SceneTransitionManager.SCENE_GAME, SceneGame.Build);
         SceneManager.RegisterScene(SceneTransitionManager.SCENE_MENU_END, SceneEnd.Build);

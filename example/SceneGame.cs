@@ -150,7 +150,7 @@ static class SceneGame
     #endregion
 
     #region Buildings and villagers
-    /// <summary>A building of that data: signs, a hidden-object spot, upgrades (the data's &lt;Type&gt;Upgrade1/2),
+    /// <summary>A building of that data: signs, two hidden-object spots, upgrades (the data's &lt;Type&gt;Upgrade1/2),
     /// customization parts, an activity point, and for shops the shop with two points in front.</summary>
     static Building BuildingPrefab(BuildingData data)
     {
@@ -159,7 +159,7 @@ static class SceneGame
         Anim(go);
         var center = -data.Width / 2f * Along;
         var building = Set(Add<Building>(go), "_data", data,
-            "_hiddenObjectSpots", new[] { new HiddenObjectSpot { Point = Go("HiddenObjectSpot", go, center - 0.5f * Along + 0.5f * Front).transform, SpriteOrder = 5 } });
+            "_hiddenObjectSpots", new[] { -0.5f, 0.5f }.Select(x => new HiddenObjectSpot { Point = Go("HiddenObjectSpot", go, center + x * Along + 0.5f * Front).transform, SpriteOrder = 5 }).ToArray());
         foreach (var (sign, key) in new[] { ("_upgradeSign", "UPGRADE"), ("_manageSign", data is ShopData ? "SHOP" : "SERVICES"), ("_customizeSign", "CUSTOMIZE"), ("_demolishSign", "DEMOLISH") })
             Get<Button>(building, sign).Tip("TOOLTIP_" + key);
         Set(Add<UpgradableBuilding>(go), "_upgrades", new[] { 1, 2 }.Select(i => Host.Data.GetValueOrDefault($"{type}Upgrade{i}")).OfType<UpgradeData>().ToArray());

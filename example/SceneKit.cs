@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
@@ -215,7 +214,7 @@ static class Kit
         Anim(go);
         var s = Add<MenuPanelSettings>(go);
         Set(s, "_volumeLevels", new[] { -80f, -30f, -20f, -12f, -6f, 0f }, "_cursorSpeedMultipliers", new[] { 0.5f, 0.75f, 1f, 1.5f, 2f },
-            "_musicMixer", ScriptableObject.CreateInstance<AudioMixer>(), "_soundMixer", ScriptableObject.CreateInstance<AudioMixer>(),
+            "_musicMixer", Host.MusicMixer, "_soundMixer", Host.SoundMixer,
             "_animationTrigger", "Settings");
         Set(Get<VolumeBars>(s, "_musicBars"), "_barsSprites", Sprites(6));
         Set(Get<VolumeBars>(s, "_soundsBars"), "_barsSprites", Sprites(6));

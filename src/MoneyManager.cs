@@ -50,7 +50,7 @@ public class MoneyManager : Singleton<MoneyManager>
     /// Adds a signed amount. sendEvents counts it in the day's money outside shops (shops register
     /// their own sales), doPunchEffect plays the HUD gain effect on a gain, save writes the mission.
     /// </summary>
-    public static void ChangeMoney(int amount, bool save = true, bool doPunchEffect = true, bool sendEvents = true)
+    public static void ChangeMoney(int amount, bool save = false, bool doPunchEffect = true, bool sendEvents = true)
     {
         _money += amount;
         if (amount > 0)

@@ -23,7 +23,8 @@ namespace UnityEngine
         /// state: its events run each time the animator is enabled.</summary>
         public void AddEvent(string trigger, float delay, string method) => _events.Add(new Event { trigger = trigger, delay = delay, method = method });
 
-        void OnEnable() => Fire("");
+        /// <summary>Called by the lifecycle when the animator is added active or its object becomes active: it starts over in the default state.</summary>
+        internal void OnEnable() { _due.Clear(); Fire(""); }
         public void SetTrigger(string name) { _parameters[name] = 1; Fire(name); }
         public void ResetTrigger(string name) => _parameters.Remove(name);
         public void SetBool(string name, bool value)

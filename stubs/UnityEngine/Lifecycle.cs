@@ -92,6 +92,7 @@ namespace UnityEngine
             if (c.gameObject._isPrefab) return;
             Register(c);
             if (c is MonoBehaviour b) WakeAndEnable(b);
+            else if (c is Animator a && Loading == null) a.OnEnable();
         }
         internal static void Register(Component c)
         {
@@ -117,9 +118,12 @@ namespace UnityEngine
         internal static void ActivationChanged(GameObject root, bool active)
         {
             foreach (var go in Affected(root))
+            {
                 foreach (var b in go._components.OfType<MonoBehaviour>().ToArray())
                     if (active) WakeAndEnable(b);
                     else { Disable(b); StopCoroutines(b); }
+                if (active) foreach (var a in go._components.OfType<Animator>()) a.OnEnable();
+            }
         }
         static IEnumerable<GameObject> Affected(GameObject root)
         {

@@ -60,6 +60,7 @@ namespace UnityEngine
                 if (_enabled == value) return;
                 _enabled = value;
                 if (this is MonoBehaviour b) { if (value) Engine.WakeAndEnable(b); else Engine.Disable(b); }
+                else if (this is Animator a && value) a.OnEnable();
             }
         }
         public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;

@@ -84,6 +84,7 @@ namespace UnityEngine.SceneManagement
             finally { Engine.Loading = null; }
             foreach (var b in loading.OfType<MonoBehaviour>()) b._pending = false;
             foreach (var b in loading.OfType<MonoBehaviour>()) Engine.WakeAndEnable(b);
+            foreach (var a in loading.OfType<Animator>()) a.OnEnable();
         }
     }
 

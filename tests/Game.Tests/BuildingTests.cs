@@ -62,7 +62,7 @@ public class BuildingTests : StreetTest
         for (int i = 0; i < 3; i++) Click("SelectionRight");
         Assert.Equal("Park", Card("_nameText"));
         Assert.Equal("¥20", Card("_costText"));
-        Assert.Equal("+10", Card("_beautyText"));
+        Assert.Equal("+10 beauty", Card("_beautyText"));
         Click("okButton");
         Click("CustomizationEnd");
         Assert.Equal("¥99980", Text("moneyText"));
@@ -102,7 +102,7 @@ public class BuildingTests : StreetTest
         Place(3);
         var (house, park) = (StreetManager.Buildings[0], StreetManager.Buildings[1]);
         Click(Field<Button>(house, "_upgradeSign"));
-        Assert.Equal(("¥30", "+5"), (Text("upgrade1TextPrice"), Text("upgrade1TextEffects")));
+        Assert.Equal(("¥30", "+5 people"), (Text("upgrade1TextPrice"), Text("upgrade1TextEffects")));
         Click("UpgradeWindowLeft");
         Assert.Equal(("¥20", "¥40"), (Text("upgrade1TextPrice"), Text("upgrade2TextPrice")));
         EngineHost.PointerEnter(Find("button2"));

@@ -1,5 +1,6 @@
 // The days of a mission as the player lives them: its start, the street by day, time speed, the daily report, news and
 // transition, and the HUD.
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TMPro;
@@ -107,17 +108,20 @@ public class DayTests : DayTest
         Place(6);
         StartDay();
 
-        void ClickOn<T>(int gain) where T : Component
+        List<Transform> ClickOn<T>(int gain) where T : Component
         {
             Until(() => One<T>() != null, 60);
             var fx = Field<Transform>(One<FXManager>(), "_canvasTransform").Cast<Transform>().ToList();
             int money = MoneyManager.Money;
             EngineHost.Click(One<T>().gameObject);
             Assert.Equal("¥" + (money + gain), Hud("_moneyText"));
-            Assert.Contains(Field<Transform>(One<FXManager>(), "_canvasTransform").Cast<Transform>(), t => !fx.Contains(t));
+            var added = Field<Transform>(One<FXManager>(), "_canvasTransform").Cast<Transform>().Where(t => !fx.Contains(t)).ToList();
+            Assert.NotEmpty(added);
+            return added;
         }
-        ClickOn<HiddenObject>(GameParameters.MoneyPerTanuki);
+        var moneyFx = ClickOn<HiddenObject>(GameParameters.MoneyPerTanuki);
         Assert.True(gamepad.lowFrequencyMotorSpeed > 0);
+        Until(() => moneyFx.All(t => t == null), 2); // gone once its clip has played
         ClickOn<Cat>(GameParameters.MoneyPerCat);
         ClickOn<Trash>(GameParameters.MoneyPerTrash);
         ClickOn<Bike>(GameParameters.MoneyPerBike);
@@ -222,6 +226,8 @@ public class DayTests : DayTest
         Assert.Equal(2, Save().GameManagerSaveData.Day);
         Assert.Equal(10, Save().StreetManagerSaveData.GetPeopleCount(EClientType.Young));
         Assert.True(Field<UnityEngine.UI.Button>(One<ManagementManager>(), "_newBuildingButton").interactable);
+        StartDay(); // a second day on the same one-building street
+        Assert.True(DaytimeManager.IsDayOngoing);
     }
 
     [Fact]

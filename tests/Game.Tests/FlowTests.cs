@@ -120,7 +120,7 @@ public class FlowTests : DayTest
 
         With("EventMoneyGift");
         Assert.Equal($"¥{save.MoneyManagerSaveData.Money + 50}", Hud("_moneyText"));
-        Assert.Equal(save.MoneyManagerSaveData.Money + 50, Save("sandboxplanner").MoneyManagerSaveData.Money);
+        Assert.Equal(save.MoneyManagerSaveData.Money, Save("sandboxplanner").MoneyManagerSaveData.Money); // paid on each load, never saved twice
         int clients = Clients();
 
         With("EventClientsBonus"); // +20 %

@@ -139,6 +139,11 @@ public class MenuTests : GameTest
         Assert.Equal((-20f, 0f), (music, sounds)); // levels 2 and 5 (the top, the second Up is clamped)
         Assert.Equal(3, PlayerPrefsController.CursorSpeed);
         Assert.Equal(1.5f, Field<float>(One<CursorManager>(), "_cursorSpeedMultiplier"));
+
+        StartMission(1); // the game scene plays at the chosen volume before its settings are opened
+        Click("SettingsButton");
+        Field<AudioMixer>(Field<MenuPanelSettings>(One<MiniMenuPanel>(), "_gameSettingsPanel"), "_musicMixer").GetFloat("MusicVolume", out music);
+        Assert.Equal(-20f, music);
     }
 
     [Fact]
