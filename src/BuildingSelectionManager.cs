@@ -98,8 +98,8 @@ public class BuildingSelectionManager : Singleton<BuildingSelectionManager>
         }
 
         // With no buildings data the loop does nothing, and this guard skips the preview and OK
-        // button setup.
-        if (_selectedBuildingIndex < MissionParameters.BuildingsData.Length)
+        // button setup, also for the -1 that a left click gives then.
+        if (_selectedBuildingIndex >= 0 && _selectedBuildingIndex < MissionParameters.BuildingsData.Length)
         {
             BuildingData buildingData = MissionParameters.BuildingsData[_selectedBuildingIndex];
 

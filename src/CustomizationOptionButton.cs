@@ -42,6 +42,11 @@ public class CustomizationOptionButton : MonoBehaviour
   
   public void OnToggleClicked(bool p)
   {
-    _selector.SelectOption(_index);
+    // Only the button switched on selects: the one the group switches off, possibly a button of a
+    // previous building not yet destroyed, keeps out.
+    if (p)
+    {
+      _selector.SelectOption(_index);
+    }
   }
 }

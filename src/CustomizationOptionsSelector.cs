@@ -48,7 +48,7 @@ public class CustomizationOptionsSelector : MonoBehaviour
   }
 
   /// <summary>
-  /// Fires on every value change of any button, including the one switched off by the toggle group.
+  /// Called by the button switched on, not by the one the toggle group switches off.
   /// </summary>
   public void SelectOption(int index)
   {

@@ -80,14 +80,17 @@ public class DailyEventsManager : Singleton<DailyEventsManager>
 
     /// <summary>
     /// Draws without replacement and refills the pool once it is empty, so each event comes up once
-    /// per cycle. Impossible events are dropped for that cycle. If every event in the pool is
-    /// impossible, each refill empties again and the recursion never ends; a mission with no events
-    /// fails on the empty range.
+    /// per cycle. Impossible events are dropped for that cycle. If every event of the mission is
+    /// impossible today, there is no event.
     /// </summary>
     static DailyEventData GetRandomEvent()
     {
         if (_randomEventsPool.Count == 0)
+        {
+            if (!MissionParameters.DailyEvents.Any(IsEventPossible))
+                return null;
             _randomEventsPool.AddRange(MissionParameters.DailyEvents);
+        }
 
         int randomIndex = Random.Range(0, _randomEventsPool.Count);
         DailyEventData data = _randomEventsPool[randomIndex];

@@ -84,14 +84,18 @@ public struct DailyStats
                 savedThought.LocalizationKey == thought.LocalizationKey && 
                 savedThought.ClientType == thought.ClientType)
             {
+                bool hasAllArgs = true;
                 foreach (string s in savedThought.LocalizationArgValues)
                 {
                     if (!thought.LocalizationArgValues.Contains(s))
                     {
-                        return false;
+                        hasAllArgs = false;
                     }
                 }
-                return true;
+                if (hasAllArgs)
+                {
+                    return true;
+                }
             }
         }
 

@@ -99,28 +99,31 @@ public class DialogueManager : Singleton<DialogueManager>
 
     /// <summary>
     /// The callback is stored before the empty check so that an empty dialogue still fires it at
-    /// once. Lines are appended, so a dialogue started during another one is queued behind it.
+    /// once, or with the dialogue in progress. Lines are appended, so a dialogue started during
+    /// another one is queued behind it, and its callback is added to the other's; both fire when the
+    /// popup closes.
     /// </summary>
     public static void StartDialogue(DialogueInfo[] dialogue, DialogueCompletedCallback callback, bool shouldDelay = false, bool shouldPause = false)
     {
-        _currentCallback = callback;
+        bool isInProgress = _isShowingDialogue || _currentDialogue.Count > 0;
+        _currentCallback = isInProgress ? _currentCallback + callback : callback;
 
         //Nothing to show
         if (dialogue == null || dialogue.Length == 0)
         {
-            _instance.OnAnimatorCloseEnd();
+            if (!isInProgress) { _instance.OnAnimatorCloseEnd(); }
             return;
         }
 
         //Start
         _currentDialogue.AddRange(dialogue);
 
-        //Delay
-        if (shouldDelay)
+        //Delay, unless queued behind the dialogue in progress
+        if (shouldDelay && !isInProgress)
         {
             _instance._animator.SetTrigger(ANIMATOR_TRIGGER_DELAY);
         }
-        else
+        else if (!isInProgress)
         {
             _instance.OnAnimatorDelayEnd();
         }
@@ -240,15 +243,17 @@ public class DialogueManager : Singleton<DialogueManager>
     }
 
     /// <summary>
-    /// Animation event. The callback is cleared after it runs so a later close can't fire it twice.
+    /// Animation event. The callback is cleared before it runs, so a later close can't fire it twice
+    /// and a dialogue that it starts keeps its own callback.
     /// </summary>
     public void OnAnimatorCloseEnd()
     {
         //Call back
         if (_currentCallback != null)
         {
-            _currentCallback();
+            DialogueCompletedCallback callback = _currentCallback;
             _currentCallback = null;
+            callback();
         }
     }
 

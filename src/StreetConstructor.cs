@@ -149,8 +149,8 @@ public class StreetConstructor : MonoBehaviour
     _streetElements[_pavementCount] = new List<GameObject>();
 
     // Cat entries go on every interval-th index from the first, e.g. first 1 and interval 2 gives
-    // 1, 3, 5; indices below the first give a negative remainder and get none.
-    if ((_pavementCount - _catEntryIndexFirst) % _catEntryIndexInterval == 0)
+    // 1, 3, 5; indices below the first get none.
+    if (_pavementCount >= _catEntryIndexFirst && (_pavementCount - _catEntryIndexFirst) % _catEntryIndexInterval == 0)
     {
       GameObject spawnedCatEntry = Instantiate(_catEntryPrefab, _catEntriesHolder);
       // The prefab's own position is used as an offset from the part's position.
@@ -164,7 +164,7 @@ public class StreetConstructor : MonoBehaviour
     {
       // Same pattern as the cat entries: the element appears every Frequency parts starting at
       // FirstPosition.
-      if ((_pavementCount - currentElement.FirstPosition) % currentElement.Frequency == 0)
+      if (_pavementCount >= currentElement.FirstPosition && (_pavementCount - currentElement.FirstPosition) % currentElement.Frequency == 0)
       {
         // A tree, decoration or pole is placed only when its variant matches this mission; other
         // elements always pass these checks.

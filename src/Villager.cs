@@ -273,10 +273,10 @@ public class Villager : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler
         {
             Villager other = collision.gameObject.GetComponentInParent<Villager>();
             
-            // The chat starts when the roll exceeds _discussionProbability, so with 0.7 it starts
-            // on 30% of contacts. The other villager is asked last, so it only commits after this
+            // The chat starts when the roll is below _discussionProbability, so with 0.7 it starts
+            // on 70% of contacts. The other villager is asked last, so it only commits after this
             // roll.
-            if (other != null && other.CanDiscuss && Random.value > _discussionProbability && other.AcceptDiscussion(this))
+            if (other != null && other.CanDiscuss && Random.value < _discussionProbability && other.AcceptDiscussion(this))
             {
                 StartDiscussion(other);
             }

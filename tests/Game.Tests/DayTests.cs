@@ -68,12 +68,40 @@ public class DayTests : DayTest
     }
 
     [Fact]
+    public void Dialogues_QueuedBehindTheOneShowing_AndChained()
+    {
+        StartSandbox("Builder");
+        DialogueInfo[] Line(int n) => new[] { new DialogueInfo { LocalizationKey = "END_DIALOGUE_" + n } };
+        var done = new List<string>();
+        DialogueManager.StartDialogue(Line(1), () => { done.Add("first"); DialogueManager.StartDialogue(Line(3), () => done.Add("chained")); });
+        DialogueManager.StartDialogue(Line(2), () => done.Add("queued")); // while the first one is typing
+
+        // Each line read to its end, then a click.
+        var dialogue = One<DialogueManager>();
+        var input = One<PlayerInput>();
+        var shown = new List<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            Until(() => Field<GameObject>(dialogue, "_arrow").activeSelf);
+            shown.Add(Text(dialogue, "_contentText"));
+            input.Trigger("UI/MouseClick", true);
+            Frames(1);
+            input.Trigger("UI/MouseClick", false);
+            Seconds(1f);
+        }
+        Assert.Equal(new[] { 1, 2, 3 }.Select(n => LocalizationManager.GetLocalizedString("END_DIALOGUE_" + n)), shown);
+        Assert.Equal(new[] { "first", "queued", "chained" }, done);
+        Assert.False(DialogueManager.IsShowingDialogue);
+    }
+
+    [Fact]
     public void Job14_Daytime()
     {
         StartSandbox("Builder");
         Place(0); // young houses
         Place(6); // ramen shop
         int money = MoneyManager.Money;
+        foreach (var type in GameData.ExistingClientTypes) SetField(GameData.GetClientTypeData(type).Prefab, "_discussionProbability", 1f); // every contact a chat
         StartDay();
         Assert.Equal(10, VillagersManager.RemainingVillagersCount); // one villager per inhabitant
 
@@ -86,6 +114,7 @@ public class DayTests : DayTest
         Assert.False(string.IsNullOrEmpty(Text(villager.GetComponent<VillagerThinker>(), "_thoughtText")));
         Click("ThoughtQuit");
         Assert.False(bubble.activeSelf);
+        Until(() => Object.FindObjectsOfType<Villager>().Any(v => Field<EVillagerState>(v, "_state") == EVillagerState.Discussing), 120);
 
         EndDay();
         Assert.Equal(0, VillagersManager.RemainingVillagersCount);
@@ -207,6 +236,13 @@ public class DayTests : DayTest
         Assert.True(Shown("DailyNewsPanel"));
         Assert.Equal("A gift from the town", Text(One<DailyNewsPanel>(), "_titleText"));
         Assert.Equal("2", Text(One<DailyNewsPanel>(), "_dayText"));
+
+        // A mission whose news can't happen on an empty street (bikes and cats bonuses only): no news that day.
+        Restart();
+        SetField(Host.Data["SandboxPlanner"], "_dailyEvents", new[] { Host.Data["EventBikesBonus"], Host.Data["EventCatsBonus"] }.Cast<DailyEventData>().ToArray());
+        StartSandbox("Planner");
+        Assert.Null(DailyEventsManager.CurrentEvent);
+        Assert.False(Shown("PopupPanel") || Shown("DailyNewsButton"));
     }
 
     [Fact]

@@ -126,6 +126,9 @@ public class FlowTests : DayTest
         With("EventClientsBonus"); // +20 %
         Assert.Equal(clients + Mathf.RoundToInt(clients * 0.2f), Clients());
 
+        With("EventProfitShiftOld"); // old clients' profit only
+        Assert.Equal((0, 2), (DailyEventsManager.GetProfitShift(EClientType.Young), DailyEventsManager.GetProfitShift(EClientType.Old)));
+
         With("EventYoungBecomesOld");
         Assert.Equal((9, 1), (StreetManager.People[EClientType.Young], StreetManager.People[EClientType.Old]));
 

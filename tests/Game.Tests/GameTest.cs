@@ -104,6 +104,10 @@ public abstract class GameTest : IDisposable
 
     protected static T Field<T>(object owner, string name) => Host.Get<T>(owner, name);
 
+    /// <summary>A serialized setting of the game's, as its scene or data would give it.</summary>
+    protected static void SetField(object owner, string name, object value) =>
+        owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+
     protected static string SceneName => SceneManager.GetActiveScene().name;
 
     /// <summary>Main menu → Missions → Mission n → Start, through the intro dialogue and panel, to the first management day.</summary>
