@@ -35,6 +35,9 @@ public static class Host
     /// <summary>The value of a component's serialized field (e.g. the button a panel listens to), for tests.</summary>
     public static T Get<T>(object owner, string field) => Kit.Get<T>(owner, field);
 
+    /// <summary>Sets a component's or asset's serialized field, as the scene or data would, for tests.</summary>
+    public static void Set(object owner, string field, object value) => Kit.Set(owner, field, value);
+
     public static void Main(string[] args)
     {
         int i = Array.IndexOf(args, "--seconds");

@@ -78,15 +78,12 @@ public class DayTests : DayTest
 
         // Each line read to its end, then a click.
         var dialogue = One<DialogueManager>();
-        var input = One<PlayerInput>();
         var shown = new List<string>();
         for (int i = 0; i < 3; i++)
         {
             Until(() => Field<GameObject>(dialogue, "_arrow").activeSelf);
             shown.Add(Text(dialogue, "_contentText"));
-            input.Trigger("UI/MouseClick", true);
-            Frames(1);
-            input.Trigger("UI/MouseClick", false);
+            MouseClick();
             Seconds(1f);
         }
         Assert.Equal(new[] { 1, 2, 3 }.Select(n => LocalizationManager.GetLocalizedString("END_DIALOGUE_" + n)), shown);

@@ -105,8 +105,7 @@ public abstract class GameTest : IDisposable
     protected static T Field<T>(object owner, string name) => Host.Get<T>(owner, name);
 
     /// <summary>A serialized setting of the game's, as its scene or data would give it.</summary>
-    protected static void SetField(object owner, string name, object value) =>
-        owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+    protected static void SetField(object owner, string name, object value) => Host.Set(owner, name, value);
 
     protected static string SceneName => SceneManager.GetActiveScene().name;
 
@@ -184,14 +183,20 @@ public abstract class GameTest : IDisposable
     /// <summary>Clicks until the dialogue on screen has ended, as the player reads on.</summary>
     protected static void SkipDialogue()
     {
-        var input = One<UnityEngine.InputSystem.PlayerInput>();
         for (int i = 0; i < 40 && DialogueManager.IsShowingDialogue; i++)
         {
-            input.Trigger("UI/MouseClick", true);
-            Frames(1);
-            input.Trigger("UI/MouseClick", false);
+            MouseClick();
             Seconds(0.3f);
         }
         Assert.False(DialogueManager.IsShowingDialogue);
+    }
+
+    /// <summary>A mouse click anywhere, through the player's input (what moves a dialogue on).</summary>
+    protected static void MouseClick()
+    {
+        var input = One<UnityEngine.InputSystem.PlayerInput>();
+        input.Trigger("UI/MouseClick", true);
+        Frames(1);
+        input.Trigger("UI/MouseClick", false);
     }
 }
