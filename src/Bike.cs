@@ -48,8 +48,8 @@ public class Bike : MonoBehaviour, IPointerDownHandler
         Vector3 toDestination = (_destination.position - transform.position).normalized;
         // The step is capped to the remaining distance so the bike never overshoots. Distance uses
         // only x and y.
-        Vector3 speed = Mathf.Min(Time.deltaTime * _speed, Vector2.Distance(_destination.position, transform.position)) * toDestination;
-        transform.position += speed;
+        Vector3 movement = Mathf.Min(Time.deltaTime * _speed, Vector2.Distance(_destination.position, transform.position)) * toDestination;
+        transform.position += movement;
         _spriteOrderer.RefreshOrder();
 
         // Destroy takes effect at the end of the frame, so the miss check below still runs.

@@ -50,7 +50,7 @@ public class BirdsManager : Singleton<BirdsManager>
         if (_birdPoints.Count == 0)
             return;
 
-        var coolBuildingPosition = _birdPoints[Random.Range(0, _birdPoints.Count)].position;
+        var birdPointPosition = _birdPoints[Random.Range(0, _birdPoints.Count)].position;
 
         var spawnPoint = new Vector3
         {
@@ -58,14 +58,14 @@ public class BirdsManager : Singleton<BirdsManager>
         };
         // Spawn and end points lie on a line of slope 1/sqrt(3) through the perch, 30 degrees off
         // horizontal, matching the clouds' drift direction.
-        spawnPoint.y = coolBuildingPosition.y - (coolBuildingPosition.x - spawnPoint.x) / Mathf.Sqrt(3);
+        spawnPoint.y = birdPointPosition.y - (birdPointPosition.x - spawnPoint.x) / Mathf.Sqrt(3);
 
         // x = 20 matches the clouds' despawn line.
         var endPoint = new Vector3 { x = 20 };
-        endPoint.y = coolBuildingPosition.y + (endPoint.x - coolBuildingPosition.x) / Mathf.Sqrt(3);
+        endPoint.y = birdPointPosition.y + (endPoint.x - birdPointPosition.x) / Mathf.Sqrt(3);
 
         var bird = Instantiate(_birdPrefabs[Random.Range(0, _birdPrefabs.Length)], transform);
         bird.transform.position = spawnPoint;
-        bird.Initialize(coolBuildingPosition, endPoint);
+        bird.Initialize(birdPointPosition, endPoint);
     }
 }

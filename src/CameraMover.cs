@@ -46,11 +46,11 @@ public class CameraMover : Singleton<CameraMover>
 	[SerializeField] private Camera _camera;
 
 	/// <summary>
-	/// Slope of sqrt(3), i.e. 60 degrees, the street axis of the isometric view; the perpendicular
+	/// Slope of 1/sqrt(3), i.e. 30 degrees, the street axis of the isometric view; the perpendicular
 	/// axis mirrors it.
 	/// </summary>
-	private readonly Vector2 _streetDirection = new Vector2(1.7320508f, 1);
-	private readonly Vector2 _perpendicularDirection = new Vector2(-1.7320508f, 1);
+	private readonly Vector2 _streetDirection = new Vector2(GameParameters.XY_RATIO, 1);
+	private readonly Vector2 _perpendicularDirection = new Vector2(-GameParameters.XY_RATIO, 1);
 
 	private bool _isLocked;
 	private bool _canZoomBypassLock;
@@ -293,27 +293,27 @@ public class CameraMover : Singleton<CameraMover>
 	{
 		// Distances along each isometric axis, used to keep the camera within a parallelogram
 		// around the street.
-		float moveUp = transform.position.y + transform.position.x / 1.7320508f;
-		float moveDown = transform.position.y - transform.position.x / 1.7320508f;
+		float alongStreet = transform.position.y + transform.position.x / GameParameters.XY_RATIO;
+		float acrossStreet = transform.position.y - transform.position.x / GameParameters.XY_RATIO;
 
-		if (moveDown > _isometricYClampUp)
+		if (acrossStreet > _isometricYClampUp)
 		{
 			// Halved because the direction vector has length 2, so the camera moves back exactly
 			// onto the limit.
-			transform.Translate((_isometricYClampUp - moveDown) / 2 * _perpendicularDirection);
+			transform.Translate((_isometricYClampUp - acrossStreet) / 2 * _perpendicularDirection);
 		}
-		else if (moveDown < _isometricYClampDown)
+		else if (acrossStreet < _isometricYClampDown)
 		{
-			transform.Translate((_isometricYClampDown - moveDown) / 2 * _perpendicularDirection);
+			transform.Translate((_isometricYClampDown - acrossStreet) / 2 * _perpendicularDirection);
 		}
 
-		if (moveUp > _isometricXExtra)
+		if (alongStreet > _isometricXExtra)
 		{
-			transform.Translate((_isometricXExtra - moveUp) / 2 * _streetDirection);
+			transform.Translate((_isometricXExtra - alongStreet) / 2 * _streetDirection);
 		}
-		else if (-moveUp > StreetManager.TotalBuildingWidth + _isometricXExtra + 2)
+		else if (-alongStreet > StreetManager.TotalBuildingWidth + _isometricXExtra + 2)
 		{
-			transform.Translate((-(StreetManager.TotalBuildingWidth + _isometricXExtra + 2) - moveUp) / 2 * _streetDirection);
+			transform.Translate((-(StreetManager.TotalBuildingWidth + _isometricXExtra + 2) - alongStreet) / 2 * _streetDirection);
 		}
 	}
 

@@ -107,18 +107,18 @@ public class Cat : MonoBehaviour, IPointerDownHandler
 
 		Vector3 toPoint = (pathPoint - transform.position).normalized;
 		// The step is capped to the remaining distance so a point is never overshot.
-		Vector3 speedThisFrame = Mathf.Min(Time.deltaTime * speed, Vector2.Distance(pathPoint, transform.position)) * toPoint;
-		transform.position += speedThisFrame;
+		Vector3 movement = Mathf.Min(Time.deltaTime * speed, Vector2.Distance(pathPoint, transform.position)) * toPoint;
+		transform.position += movement;
 		_spritesOrderer.RefreshOrder();
 
 
 		// Update X : flip if going left
-		if (Mathf.Abs(speedThisFrame.x) > 0f)
-			ChangeDirection(speedThisFrame.x < 0f);
+		if (Mathf.Abs(movement.x) > 0f)
+			ChangeDirection(movement.x < 0f);
 	
 		// Pure horizontal movement keeps the last up or down state.
-		if (Mathf.Abs(speedThisFrame.y) > 0f)
-			_animator.SetBool(ANIM_BOOL_ISGOINGUP, speedThisFrame.y > 0f);
+		if (Mathf.Abs(movement.y) > 0f)
+			_animator.SetBool(ANIM_BOOL_ISGOINGUP, movement.y > 0f);
 		
 		if (Vector2.Distance(pathPoint, transform.position) <= _minDistanceToTarget)
 		{
@@ -137,8 +137,7 @@ public class Cat : MonoBehaviour, IPointerDownHandler
 	private void ChangeDirection(bool isLeft)
 	{
 		// x scale is 1 when moving left and -1 when moving right.
-		Vector2 scale = new Vector2(isLeft ? 1f : -1f, 1f);
-		_scaleRoot.localScale = scale;
+		_scaleRoot.localScale = new Vector2(isLeft ? 1f : -1f, 1f);
 	}
 
 

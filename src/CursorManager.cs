@@ -135,8 +135,8 @@ public class CursorManager : SingletonMultiScene<CursorManager>
 
         // Zero-direction ray acts as a point query at the cursor's world position, for both
         // schemes.
-        int raycastHitCamera = Physics2D.RaycastNonAlloc(Camera.main.ScreenToWorldPoint(CursorPosition), Vector3.zero, _raycastHits);
-        _isHoveringClickable = raycastHitCamera > 0;
+        int hitCount = Physics2D.RaycastNonAlloc(Camera.main.ScreenToWorldPoint(CursorPosition), Vector3.zero, _raycastHits);
+        _isHoveringClickable = hitCount > 0;
 
         _animator.SetBool(ANIMATOR_BOOL_HOVERING, _isHoveringClickable);
     }

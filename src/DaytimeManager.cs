@@ -188,8 +188,7 @@ public class DaytimeManager : Singleton<DaytimeManager>
 
     private void UpdateBackgroundColor()
     {
-        Color col = _skyGradient.Evaluate(DayProgress);
-        Camera.main.backgroundColor = col;
+        Camera.main.backgroundColor = _skyGradient.Evaluate(DayProgress);
     }
 
     /// <summary>
@@ -252,7 +251,7 @@ public class DaytimeManager : Singleton<DaytimeManager>
                     kvp.Value[villagerIndex].AddInteraction(_dailyInteractions[eClientType][i]);
                 }
 
-                //Faster speed for the first villager of this type every day, to help the child bring trash to new park
+                //The first villager of this type every day appears at once, to help the child bring trash to new park
                 bool isFirst = true;
                 foreach (var villager in kvp.Value)
                 {

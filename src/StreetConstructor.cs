@@ -112,8 +112,7 @@ public class StreetConstructor : MonoBehaviour
     _pavementCount += 1;
     // The step is (width, width / sqrt 3), the 30 degree isometric diagonal; with a width of 1
     // that is (1, about 0.577).
-    Vector3 newPosition = _pavementEnd.transform.position - new Vector3(_pavementWidth, _pavementWidth / Mathf.Sqrt(3), 0);
-    _pavementEnd.transform.position = newPosition;
+    _pavementEnd.transform.position -= new Vector3(_pavementWidth, _pavementWidth / Mathf.Sqrt(3), 0);
     
     // This runs after the count is incremented, so a part's elements are keyed by its 1-based
     // index.
@@ -130,8 +129,7 @@ public class StreetConstructor : MonoBehaviour
       Destroy(_pavementPartsHolder.GetChild(_pavementCount - 1).gameObject);
       _pavementCount -= 1;
       
-      Vector3 newPosition = _pavementEnd.transform.position + new Vector3(_pavementWidth, _pavementWidth / Mathf.Sqrt(3), 0);
-      _pavementEnd.transform.position = newPosition;
+      _pavementEnd.transform.position += new Vector3(_pavementWidth, _pavementWidth / Mathf.Sqrt(3), 0);
     }
   }
 
@@ -154,8 +152,7 @@ public class StreetConstructor : MonoBehaviour
     {
       GameObject spawnedCatEntry = Instantiate(_catEntryPrefab, _catEntriesHolder);
       // The prefab's own position is used as an offset from the part's position.
-      Vector2 finalPosition = (Vector2) spawnedCatEntry.transform.position + position;
-      spawnedCatEntry.transform.position = finalPosition;
+      spawnedCatEntry.transform.position = (Vector2) spawnedCatEntry.transform.position + position;
 
       _catEntries[spawnedCatEntry] = _pavementCount;
     }
@@ -187,11 +184,11 @@ public class StreetConstructor : MonoBehaviour
               GameObject spawned = Instantiate(prefab, _elementsHolder);
               spawned.transform.position = position;
 
-              StreetElementSpritesOrderer spriteRenderersHolder = spawned.GetComponent<StreetElementSpritesOrderer>();
+              StreetElementSpritesOrderer spritesOrderer = spawned.GetComponent<StreetElementSpritesOrderer>();
 
-              if (spriteRenderersHolder != null)
+              if (spritesOrderer != null)
               {
-                spriteRenderersHolder.Initialize();
+                spritesOrderer.Initialize();
               }
 
               // Spawned inactive; RefreshStreetElements decides visibility from the current
@@ -218,11 +215,11 @@ public class StreetConstructor : MonoBehaviour
       
         spawned.transform.position = position;
 
-        StreetElementSpritesOrderer spriteRenderersHolder = spawned.GetComponent<StreetElementSpritesOrderer>();
+        StreetElementSpritesOrderer spritesOrderer = spawned.GetComponent<StreetElementSpritesOrderer>();
 
-        if (spriteRenderersHolder != null)
+        if (spritesOrderer != null)
         {
-          spriteRenderersHolder.Initialize();
+          spritesOrderer.Initialize();
         }
 
         spawned.SetActive(false);

@@ -54,7 +54,7 @@ public class TooltipManager : Singleton<TooltipManager>
 			{
 				// Grows as the screen gets shorter than 1080: at 540 high the factor is (2 - 1) /
 				// 2 + 1 = 1.5, so an offset of 5 becomes 7.5.
-				float currentOffset = (SettingsManager.IsBigCursor ? _tooltipOffsetBigMouse : _tooltipOffset) * ((1080f / Screen.height - 1) / 2f + 1);
+				float currentOffset = (SettingsManager.IsBigCursor ? _tooltipOffsetBigMouse : _tooltipOffset) * ((CursorManager.REFERENCE_SCREEN_HEIGHT / Screen.height - 1) / 2f + 1);
 				_currentOffset = new Vector2(currentOffset, -currentOffset);
 			}
 			else

@@ -109,7 +109,7 @@ public class Villager : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler
         // Get path time
         EstimatePathTime();
         
-        // Set appeartion time
+        // Set appearance time
         if (forceDirectAppearance)
         {
             // Zero makes the villager appear on its first Update.
@@ -184,8 +184,7 @@ public class Villager : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler
     public void ChangeDirection(bool isLeft)
     {
         // An x scale of 1 faces left; -1 mirrors the sprites to face right.
-        var newScale = new Vector2(isLeft ? 1f : -1f, 1f);
-        _scaleRoot.localScale = newScale;
+        _scaleRoot.localScale = new Vector2(isLeft ? 1f : -1f, 1f);
     }
     
     /**
