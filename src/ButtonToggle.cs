@@ -6,12 +6,12 @@ public class ButtonToggle : MonoBehaviour
   [SerializeField] private Toggle _toggle;
   [SerializeField] private Animator _animator;
 
-  private const string ANIMATOR_TRIGGER_TOGGLED = "Toggled";
+  private const string ANIMATOR_BOOL_TOGGLED = "Toggled";
 
   private void Update()
   {
     // Mirrors the toggle state into the animator every frame, so it also follows changes made by
     // code.
-    _animator.SetBool(ANIMATOR_TRIGGER_TOGGLED, _toggle.isOn);
+    _animator.SetBool(ANIMATOR_BOOL_TOGGLED, _toggle.isOn);
   }
 }

@@ -37,14 +37,14 @@ public class CustomizationOptionButton : MonoBehaviour
     _toggle.isOn = isOn;
     _toggle.group = toggleGroup;
 
-    _toggle.onValueChanged.AddListener((p) => OnToggleClicked(p));
+    _toggle.onValueChanged.AddListener((value) => OnToggleClicked(value));
   }
   
-  public void OnToggleClicked(bool p)
+  public void OnToggleClicked(bool isOn)
   {
     // Only the button switched on selects: the one the group switches off, possibly a button of a
     // previous building not yet destroyed, keeps out.
-    if (p)
+    if (isOn)
     {
       _selector.SelectOption(_index);
     }

@@ -10,7 +10,7 @@ using static InputsManager;
 /// </summary>
 public class GamepadButtonController : MonoBehaviour
 {
-    [SerializeField] private EUIShortcut _shortcut = 0;
+    [SerializeField] private EUIShortcut _shortcut = EUIShortcut.None;
     [Header("References")]
     [SerializeField] private Image _controlSprite;
     [SerializeField] private GameObject _controlIndicator;
@@ -18,9 +18,9 @@ public class GamepadButtonController : MonoBehaviour
 
     void Start()
     {
-        var controlScheme = UIParameters.GetGamepadShortcutInfo(_shortcut);
-        _controlSprite.sprite = controlScheme.Icon;
-        _controlSprite.color = controlScheme.IconColor;
+        var shortcutIcon = UIParameters.GetGamepadShortcutInfo(_shortcut);
+        _controlSprite.sprite = shortcutIcon.Icon;
+        _controlSprite.color = shortcutIcon.IconColor;
 
         RefreshIndicator();
     }
@@ -61,9 +61,9 @@ public class GamepadButtonController : MonoBehaviour
 
     private void OnControllerChanged()
     {
-        var controlScheme = UIParameters.GetGamepadShortcutInfo(_shortcut);
-        _controlSprite.sprite = controlScheme.Icon;
-        _controlSprite.color = controlScheme.IconColor;
+        var shortcutIcon = UIParameters.GetGamepadShortcutInfo(_shortcut);
+        _controlSprite.sprite = shortcutIcon.Icon;
+        _controlSprite.color = shortcutIcon.IconColor;
 
         RefreshIndicator();
     }

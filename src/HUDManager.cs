@@ -128,35 +128,33 @@ public class HUDManager : Singleton<HUDManager>
     /// </summary>
     public static void RefreshTime()
     {
-        float startHour = (GameManager.GameState == EGameState.Daytime || GameManager.GameState == EGameState.DailyReport) ? Mathf.Lerp(8f, 20f, DaytimeManager.DayProgress) : 6f;
+        float currentHour = (GameManager.GameState == EGameState.Daytime || GameManager.GameState == EGameState.DailyReport) ? Mathf.Lerp(8f, 20f, DaytimeManager.DayProgress) : 6f;
 
         // The 12-hour clock has no hour 0, so noon and midnight show as 12.
-        int minHour = Mathf.FloorToInt(startHour % 12f);
-        minHour = (minHour == 0) ? 12 : minHour;
+        int hour12 = Mathf.FloorToInt(currentHour % 12f);
+        hour12 = (hour12 == 0) ? 12 : hour12;
 
-        int hour24 = Mathf.FloorToInt(startHour);
+        int hour24 = Mathf.FloorToInt(currentHour);
         // Minutes round down to a multiple of five, so the display steps in five-minute jumps.
-        int min = Mathf.FloorToInt(startHour % 1f * 60f / 5f) * 5;
+        int minute = Mathf.FloorToInt(currentHour % 1f * 60f / 5f) * 5;
 
-        string partOfDay = LocalizationManager.GetLocalizedString((startHour >= 12f) ? "TIME_PM" : "TIME_AM");
+        string partOfDay = LocalizationManager.GetLocalizedString((currentHour >= 12f) ? "TIME_PM" : "TIME_AM");
 
-        string localizedText;
         // Each argument is its own one-entry dictionary so the translated pattern can use
         // whichever hour format it needs.
-        localizedText = LocalizationManager.GetLocalizedSmartString("TIME_DISPLAY", new object[]
+        _instance._timeText.text = LocalizationManager.GetLocalizedSmartString("TIME_DISPLAY", new object[]
         {
-            new Dictionary<string, string> { { "Hour12", $"{minHour}" } },
+            new Dictionary<string, string> { { "Hour12", $"{hour12}" } },
             new Dictionary<string, string> { { "Hour24", $"{hour24}" } },
-            new Dictionary<string, string> { { "Minute", $"{min:00}" } },
+            new Dictionary<string, string> { { "Minute", $"{minute:00}" } },
             new Dictionary<string, string> { { "PartOfDay", $"{partOfDay}" } }
         });
-        _instance._timeText.text = localizedText;
     }
 
     public static void RefreshSpeed()
     {
         // Speed is shown as a whole multiplier, e.g. 2.6 becomes "x3".
-        _instance._speedText.text = $"x{(int)Mathf.RoundToInt(TimeManager.TimeSpeed)}";
+        _instance._speedText.text = $"x{Mathf.RoundToInt(TimeManager.TimeSpeed)}";
 
         EdaytimeSpeedName speedName = TimeManager.GetCurrentSpeedName();
 

@@ -152,7 +152,7 @@ public class InputsManager : Singleton<InputsManager>
             return EGamepadType.Switch;
         }
 
-        // Any other gamepad type, or a Steam check that fails, falls back to None.
+        // Any other gamepad type falls back to None.
         return EGamepadType.None;
     }
 

@@ -44,12 +44,10 @@ public class LocalizationManager : SingletonMultiScene<LocalizationManager>
 
     public static string GetLocalizedSmartString(string localizationKey, object[] arguments)
     {
-        string localizedText;
         LocalizedString localizedString = new LocalizedString();
         localizedString.TableReference = MainStringTable;
         localizedString.TableEntryReference = localizationKey;
-        localizedText = localizedString.GetLocalizedString(arguments);
-        return localizedText;
+        return localizedString.GetLocalizedString(arguments);
     }
 
     public static string GetLocalizedThoughtString(Thought thought)
@@ -66,12 +64,10 @@ public class LocalizationManager : SingletonMultiScene<LocalizationManager>
             _arguments[i] = new Dictionary<string, string> { { thought.LocalizationArgNames[i], thought.LocalizationArgValues[i] } };
         }
 
-        string localizedText;
         LocalizedString localizedString = new LocalizedString();
         localizedString.TableReference = MainStringTable;
         localizedString.TableEntryReference = thought.LocalizationKey;
-        localizedText = localizedString.GetLocalizedString(_arguments);
-        return localizedText;
+        return localizedString.GetLocalizedString(_arguments);
     }
 
     /// <summary>

@@ -22,7 +22,6 @@ public class MainMenuManager : Singleton<MainMenuManager>
         // Every panel starts locked, so only the panel opened next accepts input.
         SetAllButtonsNotInteractable();
         OpenPanelMain();
-        return;
     }
 
     /// <summary>
@@ -35,25 +34,22 @@ public class MainMenuManager : Singleton<MainMenuManager>
         _instance._panelSettings.SetButtonsInteractable(false);
         _instance._panelCredit.SetButtonsInteractable(false);
         _instance._panelSandbox.SetButtonsInteractable(false);
-        return;
     }
 
     /// <summary>
-    /// Opens the main men panel.
+    /// Opens the main menu panel.
     /// </summary>
     public static void OpenPanelMain()
     {
         _instance._panelMain.Open();
-        return;
     }
 
     /// <summary>
-    /// Opens the mission men panel.
+    /// Opens the mission menu panel.
     /// </summary>
     public static void OpenPanelMission()
     {
         _instance._panelMission.Open();
-        return;
     }
 
     /// <summary>
@@ -62,7 +58,6 @@ public class MainMenuManager : Singleton<MainMenuManager>
     public static void OpenPanelSettings()
     {
         _instance._panelSettings.Open();
-        return;
     }
 
     /// <summary>
@@ -71,7 +66,6 @@ public class MainMenuManager : Singleton<MainMenuManager>
     public static void OpenPanelCredits()
     {
         _instance._panelCredit.Open();
-        return;
     }
 
     /// <summary>
@@ -80,6 +74,5 @@ public class MainMenuManager : Singleton<MainMenuManager>
     public static void OpenPanelSandbox()
     {
         _instance._panelSandbox.Open();
-        return;
     }
 }

@@ -34,7 +34,6 @@ public class MenuPanel : MonoBehaviour
         }
 
         SelectDefault();
-        return;
     }
 
     /// <summary>
@@ -45,7 +44,6 @@ public class MenuPanel : MonoBehaviour
         SetButtonsInteractable(false);
 
         _animator.SetTrigger(ANIMATOR_TRIGGER_CLOSE);
-        return;
     }
 
     public void SetButtonsInteractable(bool status)
@@ -57,7 +55,6 @@ public class MenuPanel : MonoBehaviour
 
         // The layout is rebuilt at once so the selection that follows sees up-to-date positions.
         LayoutRebuilder.ForceRebuildLayoutImmediate(transform as RectTransform);
-        return;
     }
 
     protected void SelectDefault()
@@ -72,14 +69,11 @@ public class MenuPanel : MonoBehaviour
                 break;
             }
         }
-
-        return;
     }
 
     public void OnButtonBackToMainClicked()
     {
         Close();
         MainMenuManager.OpenPanelMain();
-        return;
     }
 }

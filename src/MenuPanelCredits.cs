@@ -80,8 +80,8 @@ public class MenuPanelCredits : MenuPanel
     {
         // When wrapping, the content restarts below the view so it scrolls back in; opening the
         // panel shows it from the base position.
-        float baseY = isScrolling ? _baseY + _scrollResetAdditionalY : _baseY;
-        _contentTransform.position = new Vector2(_contentTransform.position.x, baseY);
+        float targetY = isScrolling ? _baseY + _scrollResetAdditionalY : _baseY;
+        _contentTransform.position = new Vector2(_contentTransform.position.x, targetY);
 
         // The layout is rebuilt before sizeDelta is read, so _resetY uses the real content height.
         // With base 0, height 3000 and extra 50, _resetY is 3050.

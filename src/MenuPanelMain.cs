@@ -27,7 +27,6 @@ public class MenuPanelMain : MenuPanel
         _continueButton.SetActive(SaveManager.HasLoadedMissionSave);
 
         InputsManager.SetDefaultSelectedObject(SaveManager.HasLoadedMissionSave ? _continueButton : _playButton);
-        return;
     }
 
     /// <summary>
@@ -36,7 +35,6 @@ public class MenuPanelMain : MenuPanel
     public override void Close()
     {
         SetButtonsInteractable(false);
-        return;
     }
 
     public void OnContinueButtonClicked()

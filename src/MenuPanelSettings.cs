@@ -78,8 +78,6 @@ public class MenuPanelSettings : MenuPanel
         _toggleBigCursor.SetIsOnWithoutNotify(SettingsManager.IsBigCursor);
 
         CursorManager.RefreshCursorSize();
-
-        return;
     }
 
     private void RefreshFullScreen()
@@ -87,8 +85,6 @@ public class MenuPanelSettings : MenuPanel
         _toggleFullscreen.SetIsOnWithoutNotify(PlayerPrefsController.IsFullScreen);
 
         Screen.fullScreen = PlayerPrefsController.IsFullScreen;
-
-        return;
     }
 
     private void RefreshResolutions()
@@ -96,8 +92,8 @@ public class MenuPanelSettings : MenuPanel
         Resolution[] resolutions = Screen.resolutions;
         List<string> resolutionsNames = new List<string>();
 
-        int actualWidth = 0;
-        int actualHeight = 0;
+        int previousWidth = 0;
+        int previousHeight = 0;
 
         _resolutions.Clear();
 
@@ -106,7 +102,7 @@ public class MenuPanelSettings : MenuPanel
         {
             // Only a repeat of the previous entry is skipped, so duplicate sizes are dropped only
             // when they sit next to each other, such as the same size at several refresh rates.
-            if (actualWidth == resolution.width && actualHeight == resolution.height)
+            if (previousWidth == resolution.width && previousHeight == resolution.height)
             {
                 continue;
             }
@@ -119,11 +115,11 @@ public class MenuPanelSettings : MenuPanel
             _resolutions.Add(resolution);
             resolutionsNames.Add(string.Format("{0} x {1}", resolution.width, resolution.height));
 
-            actualWidth = resolution.width;
-            actualHeight = resolution.height;
+            previousWidth = resolution.width;
+            previousHeight = resolution.height;
 
             // Until the user picks one, the index follows the current screen resolution. The
-            // fallback at 688 then overrides it with the last entry.
+            // fallback after the loop then overrides it with the last entry.
             if (!PlayerPrefsController.HasSetResolution && resolution.width == Screen.currentResolution.width && resolution.height == Screen.currentResolution.height)
             {
                 PlayerPrefsController.SetResolutionIndex(count);
@@ -162,8 +158,6 @@ public class MenuPanelSettings : MenuPanel
         }
         _resolutionDropdown.value = PlayerPrefsController.ResolutionIndex;
         _resolutionDropdown.RefreshShownValue();
-
-        return;
     }
 
     private IEnumerator WaitAndRefreshLanguages()
@@ -171,7 +165,6 @@ public class MenuPanelSettings : MenuPanel
         yield return LocalizationSettings.InitializationOperation;
 
         RefreshLanguages();
-        yield break;
     }
 
     private void RefreshLanguages()
@@ -200,8 +193,6 @@ public class MenuPanelSettings : MenuPanel
         }
         _languageDropdown.value = PlayerPrefsController.LanguageIndex;
         _languageDropdown.RefreshShownValue();
-
-        return;
     }
 
     private void MusicDown()
@@ -209,32 +200,24 @@ public class MenuPanelSettings : MenuPanel
         // The index stays within _volumeLevels, which also limits it to what the bars can show.
         PlayerPrefsController.SetMusicVolume(Mathf.Clamp(PlayerPrefsController.MusicVolume - 1, 0, _volumeLevels.Length - 1));
         RefreshMusicVolume();
-
-        return;
     }
 
     private void MusicUp()
     {
         PlayerPrefsController.SetMusicVolume(Mathf.Clamp(PlayerPrefsController.MusicVolume + 1, 0, _volumeLevels.Length - 1));
         RefreshMusicVolume();
-
-        return;
     }
 
     private void SoundsDown()
     {
         PlayerPrefsController.SetSoundsVolume(Mathf.Clamp(PlayerPrefsController.SoundsVolume - 1, 0, _volumeLevels.Length - 1));
         RefreshSoundsVolume();
-
-        return;
     }
 
     private void SoundsUp()
     {
         PlayerPrefsController.SetSoundsVolume(Mathf.Clamp(PlayerPrefsController.SoundsVolume + 1, 0, _volumeLevels.Length - 1));
         RefreshSoundsVolume();
-
-        return;
     }
 
     private void RefreshMusicVolume()
@@ -244,8 +227,6 @@ public class MenuPanelSettings : MenuPanel
 
         // _volumeLevels maps the bar index to the value written to the mixer parameter.
         _musicMixer.SetFloat(MUSIC_MIXER_PARAM, _volumeLevels[volume]);
-
-        return;
     }
 
     private void RefreshSoundsVolume()
@@ -254,24 +235,18 @@ public class MenuPanelSettings : MenuPanel
         _soundsBars.SetBars(volume);
 
         _soundMixer.SetFloat(SOUNDS_MIXER_PARAM, _volumeLevels[volume]);
-
-        return;
     }
 
     private void CursorSpeedDown()
     {
         PlayerPrefsController.SetCursorSpeed(Mathf.Clamp(PlayerPrefsController.CursorSpeed - 1, 0, _cursorSpeedMultipliers.Length - 1));
         RefreshCursorSpeed();
-
-        return;
     }
 
     private void CursorSpeedUp()
     {
         PlayerPrefsController.SetCursorSpeed(Mathf.Clamp(PlayerPrefsController.CursorSpeed + 1, 0, _cursorSpeedMultipliers.Length - 1));
         RefreshCursorSpeed();
-
-        return;
     }
 
     private void RefreshCursorSpeed()
@@ -280,16 +255,12 @@ public class MenuPanelSettings : MenuPanel
         _cursorSpeedBars.SetBars(speed);
 
         CursorManager.SetCursorSpeedMultiplier(_cursorSpeedMultipliers[speed]);
-
-        return;
     }
 
     public void OnFullscreenToggle(bool value)
     {
         PlayerPrefsController.SetFullScreen(value);
         RefreshFullScreen();
-
-        return;
     }
 
     public void OnResolutionDropdownValueSelected(int index)
@@ -300,8 +271,6 @@ public class MenuPanelSettings : MenuPanel
         // The index counts filtered entries, so it refers to _resolutions and not to
         // Screen.resolutions.
         Screen.SetResolution(_resolutions[index].width, _resolutions[index].height, PlayerPrefsController.IsFullScreen);
-
-        return;
     }
 
     public void OnLanguageDropdownValueSelected(int index)
@@ -310,49 +279,37 @@ public class MenuPanelSettings : MenuPanel
         PlayerPrefsController.SetHasSetLanguage(true);
 
         LocalizationSettings.SelectedLocale = LocalizationSettings.AvailableLocales.Locales[index];
-
-        return;
     }
 
     public void OnMusicDownClicked()
     {
         MusicDown();
-
-        return;
     }
 
     public void OnMusicUpClicked()
     {
         MusicUp();
-
-        return;
     }
 
     public void OnSoundsDownClicked()
     {
         SoundsDown();
-
-        return;
     }
 
     public void OnSoundsUpClicked()
     {
         SoundsUp();
-
-        return;
     }
 
     // Cursor speed
     public void OnCursorSpeedDownClicked()
     {
         CursorSpeedDown();
-        return;
     }
 
     public void OnCursorSpeedUpClicked()
     {
         CursorSpeedUp();
-        return;
     }
 
     // Accessibility

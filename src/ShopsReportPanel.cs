@@ -29,18 +29,18 @@ public class ShopsReportPanel : MonoBehaviour
     {
         // Page p shows shops 2p and 2p+1; the second slot hides when the count is odd on the last
         // page.
-        bool isPage1Visible = _currentPage * 2 < ShopsManager.Shops.Count;
-        bool isPage2Visible = _currentPage * 2 + 1 < ShopsManager.Shops.Count;
+        bool isReport1Visible = _currentPage * 2 < ShopsManager.Shops.Count;
+        bool isReport2Visible = _currentPage * 2 + 1 < ShopsManager.Shops.Count;
 
-        _shopReport1.gameObject.SetActive(isPage1Visible);
-        _shopReport2.gameObject.SetActive(isPage2Visible);
+        _shopReport1.gameObject.SetActive(isReport1Visible);
+        _shopReport2.gameObject.SetActive(isReport2Visible);
 
-        if (isPage1Visible)
+        if (isReport1Visible)
         {
             _shopReport1.Refresh(ShopsManager.Shops[_currentPage * 2]);
         }
 
-        if (isPage2Visible)
+        if (isReport2Visible)
         {
             _shopReport2.Refresh(ShopsManager.Shops[_currentPage * 2 + 1]);
         }

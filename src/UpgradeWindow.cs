@@ -69,8 +69,8 @@ public class UpgradeWindow : MonoBehaviour
 			_upgrade1DiscountObject.SetActive(upgradesPercentageChange != 0);
 			// Negative numbers carry their own minus sign, so only a plus is added, for example
 			// "+20%" or "-15%".
-			string symbol1 = upgradesPercentageChange > 0 ? "+" : "";
-			_upgrade1DiscountText.text = $"{symbol1}{upgradesPercentageChange}%";
+			string sign = upgradesPercentageChange > 0 ? "+" : "";
+			_upgrade1DiscountText.text = $"{sign}{upgradesPercentageChange}%";
 			_upgrade1DiscountBackground.color = upgradesPercentageChange > 0 ? UIParameters.ColorNegative : UIParameters.ColorPositive;
 			_upgrade1TextDetails.text = string.IsNullOrEmpty(upgradeData.DetailsKey) ? "" : LocalizationManager.GetLocalizedString(upgradeData.DetailsKey);
 			_upgrade1TextEffects.text = _building.GetUpgradeDescription(upgradeData);
@@ -98,7 +98,7 @@ public class UpgradeWindow : MonoBehaviour
 				_upgrade2DiscountObject.SetActive(upgradesPercentageChange != 0);
 				// Option 2 reuses the sign from option 1 because both come from the same daily
 				// percentage.
-				_upgrade2DiscountText.text = $"{symbol1}{upgradesPercentageChange}%";
+				_upgrade2DiscountText.text = $"{sign}{upgradesPercentageChange}%";
 				_upgrade2DiscountBackground.color = upgradesPercentageChange > 0 ? UIParameters.ColorNegative : UIParameters.ColorPositive;
 				_upgrade2TextDetails.text = string.IsNullOrEmpty(upgrade2Data.DetailsKey) ? "" : LocalizationManager.GetLocalizedString(upgrade2Data.DetailsKey);
 				_upgrade2TextEffects.text = _building.GetUpgradeDescription(upgrade2Data);

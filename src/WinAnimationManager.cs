@@ -22,7 +22,6 @@ public class WinAnimationManager : Singleton<WinAnimationManager>
         // animator has been asked to play.
         _instance._animator.SetTrigger(ANIMATOR_TRIGGER_WIN);
         _isPlayingAnimation = true;
-        return;
     }
 
     // Triggered on animation's last frame
@@ -32,6 +31,5 @@ public class WinAnimationManager : Singleton<WinAnimationManager>
         // after that dialogue, not after the animation.
         DialogueManager.StartDialogue(MissionParameters.OutroDialogue, _callback, false, false);
         _isPlayingAnimation = false;
-        return;
     }
 }
