@@ -350,6 +350,5 @@ internal class AchievementsManager : SingletonMultiScene<AchievementsManager>
 
     private void OnAchievementStored(UserAchievementStored_t pCallback)
     {
-        bool isThisGame = (ulong)_gameID == pCallback.m_nGameID;
     }
 }

@@ -39,16 +39,15 @@ public class DailyEventsManager : Singleton<DailyEventsManager>
 
     public static SaveData PrepareSaveData()
     {
-        SaveData daveData = new SaveData
+        return new SaveData
         {
             EventName = _currentEvent == null ? null : _currentEvent.name
         };
-        return daveData;
     }
 
     /// <summary>
-    /// Order: saved event first, then events fixed to the current day, then a random one. The popup
-    /// is queued even when the lookup gives null.
+    /// Order: saved event first, then events fixed to the current day, then a random one. A null
+    /// lookup is handed to the popup queue too, which skips it.
     /// </summary>
     public static void PrepareDailyEvent()
     {

@@ -37,7 +37,7 @@ public class DailyStatsManager : Singleton<DailyStatsManager>
 
         RegisterShopsStats();
 
-        // Assigns references, so the completed record becomes previous without copying.
+        // The records are structs: each moves down by copy, sharing its lists with the one it came from.
         _previousStats = _completedStats;
         _completedStats = _openStats;
 
@@ -178,24 +178,22 @@ public class DailyStatsManager : Singleton<DailyStatsManager>
 
     public static void LoadSave()
     {
-        SaveData missionSaveData = SaveManager.MissionSaveData.DailyStatsManagerSaveData;
+        SaveData saveData = SaveManager.MissionSaveData.DailyStatsManagerSaveData;
 
-        // Saved records replace the current ones as they are; a save without them leaves these
-        // null.
-        _openStats = missionSaveData.OpenStats;
-        _completedStats = missionSaveData.CompletedStats;
-        _previousStats = missionSaveData.PreviousStats;
+        // Saved records replace the current ones as they are; a save without them leaves default
+        // records whose lists are null.
+        _openStats = saveData.OpenStats;
+        _completedStats = saveData.CompletedStats;
+        _previousStats = saveData.PreviousStats;
     }
 
     public static SaveData PrepareSaveData()
     {
-        SaveData daveData = new SaveData
+        return new SaveData
         {
             OpenStats = _openStats,
             CompletedStats = _completedStats,
             PreviousStats = _previousStats
-
         };
-        return daveData;
     }
 }

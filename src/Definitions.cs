@@ -2,13 +2,13 @@ using UnityEngine;
 using UnityEngine.Serialization;
 
 #region Enums
+/// <summary>
+/// Unity serializes enum fields as their integer value, so reordering or inserting members here
+/// changes what stored data and inspector assignments mean. The optional entries for missions 1
+/// and 2 sit out of numeric order and must stay where they are.
+/// </summary>
 public enum EAchievementName
 {
-    /// <summary>
-    /// Unity serializes enum fields as their integer value, so reordering or inserting members here
-    /// changes what stored data and inspector assignments mean. The optional entries for missions 1
-    /// and 2 sit out of numeric order and must stay where they are.
-    /// </summary>
     ACHIEVEMENT_MISSION_1_MAIN, ACHIEVEMENT_MISSION_2_MAIN, ACHIEVEMENT_MISSION_3_MAIN, ACHIEVEMENT_MISSION_4_MAIN, ACHIEVEMENT_MISSION_5_MAIN,
     ACHIEVEMENT_MISSION_2_OPTIONAL, ACHIEVEMENT_MISSION_1_OPTIONAL, ACHIEVEMENT_MISSION_3_OPTIONAL, ACHIEVEMENT_MISSION_4_OPTIONAL, ACHIEVEMENT_MISSION_5_OPTIONAL,
     ACHIEVEMENT_CATS, ACHIEVEMENT_TRASH, ACHIEVEMENT_TANUKI, ACHIEVEMENT_BIKERS, ACHIEVEMENT_RICH, ACHIEVEMENT_PEOPLE, ACHIEVEMENT_BEAUTY, ACHIEVEMENT_SATISFACTION, ACHIEVEMENT_UPGRADES, ACHIEVEMENT_PERFECT_SHOPS

@@ -66,12 +66,12 @@ public class GameParameters : Singleton<GameParameters>
     public const float XY_RATIO = 1.7320508f;
 
     //------------ PROPERTIES -------------
-    public static float DayDuration => _instance._dayBaseDuration + _instance._dayDurationBuildingBonus * StreetManager.Buildings.Count + _instance._dayDurationVillagerBonus * StreetManager.TotalPeople;
-    
     /// <summary>
     /// Example DayDuration with defaults, 3 buildings and any number of villagers: 10 + 10 * 3 + 0
     /// = 40.
     /// </summary>
+    public static float DayDuration => _instance._dayBaseDuration + _instance._dayDurationBuildingBonus * StreetManager.Buildings.Count + _instance._dayDurationVillagerBonus * StreetManager.TotalPeople;
+    
     public static int MoneyPerBike => _instance._moneyPerBike;
     public static int MoneyPerTanuki => _instance._moneyPerTanuki;
     public static int MoneyPerTrash => _instance._moneyPerTrash;

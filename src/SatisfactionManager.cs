@@ -63,12 +63,10 @@ public class SatisfactionManager : Singleton<SatisfactionManager>
 
     public static SatisfactionManagerSaveData PrepareSaveData()
     {
-        SatisfactionManagerSaveData satisfactionManagerSaveData = new SatisfactionManagerSaveData
+        return new SatisfactionManagerSaveData
         {
             PreviousSatisfaction = _previousSatisfaction
         };
-
-        return satisfactionManagerSaveData;
     }
 
     public static void NewDay()
@@ -90,16 +88,16 @@ public class SatisfactionManager : Singleton<SatisfactionManager>
     #region Shops Diversity Satisfaction
     private static float ComputeShopsDiversitySatisfaction()
     {
-        HashSet<EBuildingType> existingShops = new HashSet<EBuildingType>();
+        HashSet<EBuildingType> existingShopTypes = new HashSet<EBuildingType>();
 
         foreach (Shop shop in ShopsManager.Shops)
         {
-            existingShops.Add(shop.Data.BuildingType);
+            existingShopTypes.Add(shop.Data.BuildingType);
         }
 
         // Counts distinct building types, not shops, so duplicates add nothing. The result is
         // capped at the maximum once the count reaches MaxShopsForFullDiversitySatisfaction.
-        return Mathf.Min(GameParameters.MaxSatisfactionShopDiversity, (existingShops.Count * GameParameters.MaxSatisfactionShopDiversity) / MissionParameters.MaxShopsForFullDiversitySatisfaction);
+        return Mathf.Min(GameParameters.MaxSatisfactionShopDiversity, (existingShopTypes.Count * GameParameters.MaxSatisfactionShopDiversity) / MissionParameters.MaxShopsForFullDiversitySatisfaction);
     }
     #endregion
 

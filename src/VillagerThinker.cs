@@ -139,18 +139,18 @@ public class VillagerThinker : MonoBehaviour
                 // Ingredient
                 if (_villager.ClientType == EClientType.Yokai)
                 {
-                    // Yokai never judge the ingredients and only get two generic shop thoughts.
+                    // Yokai never judge the ingredients: two generic shop thoughts stand in for them.
                     AddPossibleThought("THOUGHT_YOKAI_SHOP1", new() { "Shop" }, new() { shop.DisplayName }, shopRecipe.Data.ThoughtRecipeTheme, shopRecipe.UniqueId);
                     AddPossibleThought("THOUGHT_YOKAI_SHOP2", new() { "Shop" }, new() { shop.DisplayName }, shopRecipe.Data.ThoughtRecipeTheme, shopRecipe.UniqueId);
                 }
                 else
                 {
-                    var ingredientsCount = shopRecipe.IngredientsQuantity;
+                    var ingredientsQuantity = shopRecipe.IngredientsQuantity;
 
                     // One candidate per ingredient whose amount differs from what this client type
                     // expects, so a recipe with many wrong ingredients is more likely to yield an
                     // ingredient complaint.
-                    foreach (var pair in ingredientsCount)
+                    foreach (var pair in ingredientsQuantity)
                     {
                         var playerQuantity = pair.Value;
                         var expectedQuantity = shopRecipe.GetRecipeIngredientCorrectAmount(_villager.ClientType, pair.Key);
@@ -175,28 +175,28 @@ public class VillagerThinker : MonoBehaviour
 
                 // Price
                 string priceKey;
-                string replacement;
+                string priceReaction;
 
                 // The cheap test runs first, so if the cheap and expensive bounds overlap the
                 // low-price thought wins.
                 if (shopRecipe.ProductProfit <= _villager.ClientTypeData.RecipeProfitCheapMax)
                 {
                     priceKey = "THOUGHT_RECIPE_PRICE_LOW";
-                    replacement = LocalizationManager.GetLocalizedString(_villager.ClientTypeData.CheapThoughtKey);
+                    priceReaction = LocalizationManager.GetLocalizedString(_villager.ClientTypeData.CheapThoughtKey);
                 }
                 else if (shopRecipe.ProductProfit >= _villager.ClientTypeData.RecipeProfitExpensiveMin)
                 {
                     priceKey = "THOUGHT_RECIPE_PRICE_HIGH";
-                    replacement = LocalizationManager.GetLocalizedString(_villager.ClientTypeData.ExpensiveThoughtKey);
+                    priceReaction = LocalizationManager.GetLocalizedString(_villager.ClientTypeData.ExpensiveThoughtKey);
                 }
                 else
                 {
                     priceKey = "THOUGHT_RECIPE_PRICE_MID";
-                    replacement = LocalizationManager.GetLocalizedString(_villager.ClientTypeData.FairThoughtKey);
+                    priceReaction = LocalizationManager.GetLocalizedString(_villager.ClientTypeData.FairThoughtKey);
                 }
 
                 var priceArgNames = new List<string>() { "Product", "Shop", "PriceReaction" };
-                var priceArgValues = new List<string>() { LocalizationManager.GetLocalizedString(shopRecipe.Data.ProductNameKey), shop.DisplayName, replacement };
+                var priceArgValues = new List<string>() { LocalizationManager.GetLocalizedString(shopRecipe.Data.ProductNameKey), shop.DisplayName, priceReaction };
 
                 // The price thought enters the pool only about 45% of the time, so ingredient
                 // thoughts are not crowded out.
@@ -248,27 +248,27 @@ public class VillagerThinker : MonoBehaviour
                 // None means this client bought no article here, so no price thought is added.
                 if (article != EArticleName.None)
                 {
-                    var tmpArgNames = new List<string>() { "Article", "Shop", "PriceReaction" };
+                    var articleArgNames = new List<string>() { "Article", "Shop", "PriceReaction" };
                     // Only two values here; the PriceReaction value is appended by whichever price
                     // branch runs below.
-                    var tmpArgValues = new List<string>() { GameData.GetArticleThoughtName(shopSelection.Data.GetArticleData(article).Name), shop.DisplayName };
+                    var articleArgValues = new List<string>() { GameData.GetArticleThoughtName(shopSelection.Data.GetArticleData(article).Name), shop.DisplayName };
                     string key;
                     if (shopSelection.GetArticleProfit(article) <= _villager.ClientTypeData.ArticleProfitCheapMax)
                     {
                         key = "THOUGHT_ARTICLE_PRICE_LOW";
-                        tmpArgValues.Add(LocalizationManager.GetLocalizedString(_villager.ClientTypeData.CheapThoughtKey));
+                        articleArgValues.Add(LocalizationManager.GetLocalizedString(_villager.ClientTypeData.CheapThoughtKey));
                     }
                     else if (shopSelection.GetArticleProfit(article) >= _villager.ClientTypeData.ArticleProfitExpensiveMin)
                     {
                         key = "THOUGHT_ARTICLE_PRICE_HIGH";
-                        tmpArgValues.Add(LocalizationManager.GetLocalizedString(_villager.ClientTypeData.ExpensiveThoughtKey));
+                        articleArgValues.Add(LocalizationManager.GetLocalizedString(_villager.ClientTypeData.ExpensiveThoughtKey));
                     }
                     else
                     {
                         key = "THOUGHT_ARTICLE_PRICE_MID";
-                        tmpArgValues.Add(LocalizationManager.GetLocalizedString(_villager.ClientTypeData.FairThoughtKey));
+                        articleArgValues.Add(LocalizationManager.GetLocalizedString(_villager.ClientTypeData.FairThoughtKey));
                     }
-                    AddPossibleThought(key, tmpArgNames, tmpArgValues, shopSelection.Data.ThoughtRecipeTheme, shopSelection.UniqueId);
+                    AddPossibleThought(key, articleArgNames, articleArgValues, shopSelection.Data.ThoughtRecipeTheme, shopSelection.UniqueId);
                 }
             }
         }
@@ -334,7 +334,7 @@ public class VillagerThinker : MonoBehaviour
             {
                 AddPossibleThought("THOUGHT_CAT1");
                 AddPossibleThought("THOUGHT_CAT2");
-                // Uses a 50% threshold, halfway between the low and mid beauty cutoffs above.
+                // Uses a 50% threshold, between the low and mid beauty cutoffs above.
                 if (SatisfactionManager.SatisfactionBeauty <= (GameParameters.MaxSatisfactionBeautyPerClient + GameParameters.MaxSatisfactionBeautyRaw) * 0.5f)
                     AddPossibleThought("THOUGHT_CAT_BEAUTY_LOW", theme: EThoughtPreviewTheme.Beauty);
             }
