@@ -42,7 +42,7 @@ public abstract class StreetTest : GameTest
 public class BuildingTests : StreetTest
 {
     [Fact]
-    public void Job07_BuildingPlacement()
+    public void BuildingPlacement()
     {
         StartSandbox("Builder");
         Assert.Equal("¥100000", Text("moneyText"));
@@ -73,7 +73,7 @@ public class BuildingTests : StreetTest
     }
 
     [Fact]
-    public void Job08_Customization()
+    public void Customization()
     {
         StartSandbox("Builder");
         Click("newBuildingButton");
@@ -95,7 +95,7 @@ public class BuildingTests : StreetTest
     }
 
     [Fact]
-    public void Job09_Upgrades()
+    public void Upgrades()
     {
         StartSandbox("Builder");
         Place(0);
@@ -117,7 +117,7 @@ public class BuildingTests : StreetTest
     }
 
     [Fact]
-    public void Job12_Services()
+    public void Services()
     {
         StartSandbox("Builder");
         Place(0);
@@ -143,7 +143,7 @@ public class BuildingTests : StreetTest
     }
 
     [Fact]
-    public void Job13_Demolition()
+    public void Demolition()
     {
         HireService(EServiceName.Recycling);
         var (house, service) = (StreetManager.Buildings[0], StreetManager.Buildings[1]);

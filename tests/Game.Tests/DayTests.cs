@@ -31,7 +31,7 @@ public abstract class DayTest : GameTest
 public class DayTests : DayTest
 {
     [Fact]
-    public void Job06_MissionStart()
+    public void MissionStart()
     {
         Mission1WonBefore();
         Click("MissionsButton");
@@ -92,7 +92,7 @@ public class DayTests : DayTest
     }
 
     [Fact]
-    public void Job14_Daytime()
+    public void Daytime()
     {
         StartSandbox("Builder");
         Place(0); // young houses
@@ -124,7 +124,7 @@ public class DayTests : DayTest
     }
 
     [Fact]
-    public void Job15_StreetLife()
+    public void StreetLife()
     {
         var gamepad = InputSystem.AddDevice<UnityEngine.InputSystem.XInput.XInputController>();
         StartSandbox("Builder");
@@ -156,7 +156,7 @@ public class DayTests : DayTest
     }
 
     [Fact]
-    public void Job16_TimeSpeed()
+    public void TimeSpeed()
     {
         StartMission(1);
         Place(0);
@@ -193,7 +193,7 @@ public class DayTests : DayTest
     }
 
     [Fact]
-    public void Job18_DailyReport()
+    public void DailyReport()
     {
         StartMission(1);
         Place(0);
@@ -212,7 +212,7 @@ public class DayTests : DayTest
     }
 
     [Fact]
-    public void Job19_DailyEvents()
+    public void DailyEvents()
     {
         Mission1WonBefore();
         Click("MissionsButton");
@@ -243,7 +243,7 @@ public class DayTests : DayTest
     }
 
     [Fact]
-    public void Job20_DayTransition()
+    public void DayTransition()
     {
         StartMission(1);
         Place(0);
@@ -264,7 +264,7 @@ public class DayTests : DayTest
     }
 
     [Fact]
-    public void Job24_Hud()
+    public void Hud_ReadoutsTooltipsAndPanels()
     {
         StartMission(1);
         Assert.Equal(("¥100", "0", "0", "1", "6:00 AM"), (Hud("_moneyText"), Hud("_peopleText"), Hud("_beautyText"), Hud("_dayText"), Hud("_timeText")));

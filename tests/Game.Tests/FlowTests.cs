@@ -18,7 +18,7 @@ public class FlowTests : DayTest
     }
 
     [Fact]
-    public void Job21_ObjectivesWinAndLose()
+    public void ObjectivesWinAndLose()
     {
         StartMission(1);
         Click("PopupButton");
@@ -185,7 +185,7 @@ public class FlowTests : DayTest
     }
 
     [Fact]
-    public void Job26_CameraCursorAndInput()
+    public void CameraCursorAndInput()
     {
         StartMission(1);
         Click("PopupButton");
@@ -236,7 +236,7 @@ public class FlowTests : DayTest
     }
 
     [Fact]
-    public void Job27_MusicAndSounds()
+    public void MusicAndSounds()
     {
         Frames(30);
         Assert.True(Field<AudioSource>(One<MenuMusicManager>(), "_audioSource").isPlaying);

@@ -30,7 +30,7 @@ public class MenuTests : GameTest
     static string Title(int mission) => Field<TMP_Text>(Find("Mission" + mission).GetComponent<MissionLaunchWindow>(), "_textTitle").text;
 
     [Fact]
-    public void Job01_MainMenu()
+    public void MainMenu()
     {
         Assert.Equal("MenuScene", SceneName);
         Assert.True(Shown("PlayButton") && !Shown("ContinueButton"));
@@ -64,7 +64,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job02_MissionsPanel()
+    public void MissionsPanel()
     {
         Click("MissionsButton");
         Assert.True(Shown("Mission1Start") && !Shown("Mission1Continue") && !Shown("Mission2Unlocked"));
@@ -90,7 +90,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job03_SandboxPanel()
+    public void SandboxPanel()
     {
         StartSandbox("Builder");
         Assert.Equal(EMissionName.SandboxBuilder, MissionParameters.CurrentMissionName);
@@ -111,7 +111,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job04_Settings()
+    public void Settings()
     {
         Click("SettingsButton");
         foreach (var toggle in new[] { "toggleFullscreen", "toggleVillagerFollow", "toggleVillagerZoom", "toggleVillagerPause", "toggleBigCursor" })
@@ -147,7 +147,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job05_Credits()
+    public void Credits()
     {
         Click("CreditsButton");
         var content = Field<RectTransform>(One<MenuPanelCredits>(), "_contentTransform");
@@ -171,7 +171,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job25_PauseMenu()
+    public void PauseMenu()
     {
         StartMission(1);
         Click("SettingsButton");
@@ -205,7 +205,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job28_Localization()
+    public void Localization()
     {
         var errors = new StringWriter();
         var stderr = Console.Error;
@@ -248,7 +248,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job29_EndScene()
+    public void EndScene()
     {
         WinSavedMission(EMissionName.Mission5, (EClientType.Young, 35), (EClientType.Yokai, 5));
         Assert.True(ProgressManager.GetMissionProgressMain(EMissionName.Mission5));

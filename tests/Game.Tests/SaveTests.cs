@@ -28,7 +28,7 @@ public class SaveTests : GameTest
     static bool Achieved(EAchievementName name) => SteamUserStats.GetAchievement(name.ToString(), out bool achieved) && achieved;
 
     [Fact]
-    public void Job22_Saves()
+    public void Saves_MissionSettingsAndSandbox()
     {
         StartMission(1);
         Click("PopupButton");
@@ -64,7 +64,7 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void Job23_Achievements()
+    public void Achievements()
     {
         SteamUserStats.SetStat("stat_trash", 300); // from earlier plays: Steam keeps the stats
         Restart();

@@ -9,7 +9,7 @@ public class ShopTests : StreetTest
 {
     /// <summary>The text of a window part's text field.</summary>
     [Fact]
-    public void Job10_RecipeShop()
+    public void RecipeShop()
     {
         HireService(EServiceName.Recipe);
         Place(5);
@@ -52,7 +52,7 @@ public class ShopTests : StreetTest
     }
 
     [Fact]
-    public void Job11_SelectionShop()
+    public void SelectionShop()
     {
         StartSandbox("Builder");
         Place(0);
@@ -90,7 +90,7 @@ public class ShopTests : StreetTest
     }
 
     [Fact]
-    public void Job17_Satisfaction()
+    public void Satisfaction()
     {
         StartSandbox("Builder");
         foreach (int card in new[] { 0, 3, 5, 8 }) Place(card); // apartments, park, boba shop, konbini
