@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 [Serializable]
 public struct SatisfactionStats
@@ -84,15 +85,7 @@ public struct DailyStats
                 savedThought.LocalizationKey == thought.LocalizationKey && 
                 savedThought.ClientType == thought.ClientType)
             {
-                bool hasAllArgs = true;
-                foreach (string s in savedThought.LocalizationArgValues)
-                {
-                    if (!thought.LocalizationArgValues.Contains(s))
-                    {
-                        hasAllArgs = false;
-                    }
-                }
-                if (hasAllArgs)
+                if (savedThought.LocalizationArgValues.All(s => thought.LocalizationArgValues.Contains(s)))
                 {
                     return true;
                 }
